@@ -935,11 +935,11 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 	{
 		if (toggleBezel.Checked == true && toggleBezel.Text == "Show Instrument Bezel")
 		{
-			IniFiles.WriteInstrumentIni("bezelSetting", "show", false.ToString());
+			IniFiles.WriteInstrumentIni("bezelSetting", "show", true.ToString());
 		}
 		else if (toggleBezel.Checked == true && toggleBezel.Text == "Hide Instrument Bezel")
 		{
-			IniFiles.WriteInstrumentIni("bezelSetting", "show", true.ToString());
+			IniFiles.WriteInstrumentIni("bezelSetting", "show", false.ToString());
 		}
 		else
 		{

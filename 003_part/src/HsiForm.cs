@@ -656,11 +656,10 @@ public sealed class HsiForm : System.Windows.Forms.Form
 		// pending steps.
 		if (target != current) {
 			steps = intSteppingBy;
-			// Only gaps over 200 degrees are taken across north. Smaller gaps move directly,
-			// including those between 180 and 200.
-			if (target > current && target - current > 200) {
+			// Gaps over 180 degrees are taken across north, so the needle turns the short way.
+			if (target > current && target - current > 180) {
 				delta = (target - current - 360) / steps;
-			} else if (target < current && current - target > 200) {
+			} else if (target < current && current - target > 180) {
 				// With current 350, target 10 and 10 steps, this gives (10 + 360 - 350) / 10 = +2
 				// per step rather than -34.
 				delta = (target + 360 - current) / steps;
@@ -678,8 +677,8 @@ public sealed class HsiForm : System.Windows.Forms.Form
 	{
 		// Presses are matched against these lists together with the side, so a button in one list
 		// is ignored while the other side is shown.
-		string[] pilotButtons = new string[] { StringDecoder.ez(-1285142469), StringDecoder.ez(-1285142488), StringDecoder.ez(-1285141849), StringDecoder.ez(-1285141897), StringDecoder.ez(-1285141657), StringDecoder.ez(-1285141621), StringDecoder.ez(-1285141521), StringDecoder.ez(-1285141567) };
-		string[] copilotButtons = new string[] { StringDecoder.ez(-1285142499), StringDecoder.ez(-1285142516), StringDecoder.ez(-1285141863), StringDecoder.ez(-1285141924), StringDecoder.ez(-1285141628), StringDecoder.ez(-1285141512), StringDecoder.ez(-1285141549), StringDecoder.ez(-1285142475) };
+		string[] pilotButtons = new string[] { StringDecoder.ez(-1285141761), StringDecoder.ez(-1285141713), StringDecoder.ez(-1285141849), StringDecoder.ez(-1285141897), StringDecoder.ez(-1285141657), StringDecoder.ez(-1285141621), StringDecoder.ez(-1285141521), StringDecoder.ez(-1285141567) };
+		string[] copilotButtons = new string[] { StringDecoder.ez(-1285141820), StringDecoder.ez(-1285141759), StringDecoder.ez(-1285141863), StringDecoder.ez(-1285141924), StringDecoder.ez(-1285141628), StringDecoder.ez(-1285141512), StringDecoder.ez(-1285141549), StringDecoder.ez(-1285142475) };
 
 		// Any exception from a read or from a null instrument object ends the tick silently. That
 		// skips every later step, including button handling and power state.
