@@ -7,7 +7,7 @@ static class Program
 	static void Main()
 	{
 		// The drag calls Windows' user32, which Mono lacks: there a left drag does nothing.
-		Application.ThreadException += (sender, e) => { if (!(e.Exception is DllNotFoundException)) throw e.Exception; };
+		Application.ThreadException += (sender, e) => { if (!(e.Exception is DllNotFoundException || e.Exception is EntryPointNotFoundException)) throw e.Exception; };
 		Application.Run(new HsiForm());
 	}
 }
