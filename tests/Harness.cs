@@ -147,13 +147,13 @@ static class Harness
 		}
 	}
 
-	/// <summary>Answers the next modal dialog that opens, once it shows.</summary>
+	/// <summary>Answers the newest modal dialog, once it shows: one opened inside another too.</summary>
 	public static void Answer(Action<Form> answer)
 	{
 		Timer timer = new Timer { Interval = 50 };
 		timer.Tick += (sender, e) =>
 		{
-			Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Modal);
+			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal);
 			if (dialog != null)
 			{
 				timer.Dispose();

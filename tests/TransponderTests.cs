@@ -112,6 +112,22 @@ public class TransponderTests : EveryProgramTests<IndicatorForm>
 	}
 
 	[Fact]
+	public void UnpoweredBusHidesTheCodesValuesAndPowerShowsThemAgain()
+	{
+		// The widget answers with a slider only where it shows it.
+		bool[] Shown(IndicatorForm form) => new[] { "c1_slider", "c2_slider", "c3_slider", "c4_slider" }.Select(slider => { Point centre = Harness.Centre(form, slider); return Harness.Face(form).GetElementAt(centre.X, centre.Y).Name == slider; }).ToArray();
+		using (IndicatorForm form = Powered())
+		{
+			Harness.Put<AcfSystemsData.Fields>(data => data.AvionicsPowerOn = 0);
+			Harness.Raise(form, Tick);
+			Assert.DoesNotContain(true, Shown(form));
+			Harness.Put<AcfSystemsData.Fields>(data => data.AvionicsPowerOn = 1);
+			Harness.Raise(form, Tick);
+			Assert.DoesNotContain(false, Shown(form));
+		}
+	}
+
+	[Fact]
 	public void CodeFromTheSimulatorIsPaddedToFourDigitsAndTooLongAOneIsIgnored()
 	{
 		using (IndicatorForm form = Powered())
@@ -259,6 +275,26 @@ public class TransponderTests : EveryProgramTests<IndicatorForm>
 			Harness.Raise(form, Tick);
 			Assert.Equal("11/05", Text(form, "xpndrClockDate"));
 			Assert.Equal(Token(-301239106) + "7700", Harness.Receive(5000, () => Harness.Press(form, MouseDown, "b8sql")));
+		}
+	}
+
+	[Fact]
+	public void OptionsDialogRefusesAPresetOfOtherThanTransponderDigitsAndWritesNothing()
+	{
+		using (IndicatorForm form = Harness.Show<IndicatorForm>())
+		{
+			bool stayedOpen = false;
+			Harness.Answer(dialog =>
+			{
+				Harness.Control<TextBox>(dialog, "txt_presetCode").Text = "12a4";
+				Harness.Answer(reason => reason.Close());
+				Harness.Control<Button>(dialog, "btn_ok").PerformClick();
+				stayedOpen = dialog.Visible;
+				Harness.Control<Button>(dialog, "btn_cancel").PerformClick();
+			});
+			Harness.Item(form, "ctxMenu_instrument_Options").PerformClick();
+			Assert.True(stayedOpen);
+			Assert.Null(IniFiles.ReadInstrumentIni(Token(-301239611), Token(-301239596)));
 		}
 	}
 

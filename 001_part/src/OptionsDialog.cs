@@ -1,11 +1,13 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Utility;
 
 /// <summary>
 /// The transponder's options: the preset code that the VFR button loads, the simulator's or the
 /// local elapsed timer, and the date order. OK writes them where IndicatorForm reads them back;
-/// Cancel writes nothing.
+/// Cancel writes nothing. OK refuses a preset of one to four characters, the lengths that the form
+/// parses, unless each is a transponder digit 0 to 7.
 /// </summary>
 public sealed class OptionsDialog : System.Windows.Forms.Form
 {
@@ -28,9 +30,15 @@ public sealed class OptionsDialog : System.Windows.Forms.Form
 
 	private void btn_ok_Click(object sender, EventArgs e)
 	{
+		if (txt_presetCode.Text.Length >= 1 && txt_presetCode.Text.Length <= 4 && txt_presetCode.Text.Any(digit => digit < '0' || digit > '7'))
+		{
+			MessageBox.Show(this, "A preset code takes only the digits 0 to 7.", this.Text);
+			return;
+		}
 		IniFiles.WriteInstrumentIni(StringTable.es(-301239611), StringTable.es(-301239596), txt_presetCode.Text);
 		IniFiles.WriteInstrumentIni(StringTable.es(-301239611), StringTable.es(-301239582), chk_simElapsedTimer.Checked.ToString());
 		IniFiles.WriteInstrumentIni(StringTable.es(-301239611), StringTable.es(-301239555), rdo_monthDay.Checked ? StringTable.es(-301239673) : StringTable.es(-301239672));
+		this.DialogResult = System.Windows.Forms.DialogResult.OK;
 	}
 
 	private void InitializeComponent()
@@ -80,7 +88,6 @@ public sealed class OptionsDialog : System.Windows.Forms.Form
 		//
 		// btn_ok
 		//
-		this.btn_ok.DialogResult = System.Windows.Forms.DialogResult.OK;
 		this.btn_ok.Location = new System.Drawing.Point(84, 104);
 		this.btn_ok.Name = "btn_ok";
 		this.btn_ok.Size = new System.Drawing.Size(75, 23);

@@ -1,7 +1,8 @@
 // Stand-in for the model of the PerpetuumSoft Instrumentation library, which no registry serves:
 // only the members that the four instruments call, written from those calls. An instrument is
 // read from a plain text definition, one element a line: Type Name X Y Width Height [Group],
-// in the unzoomed face's pixels, a group before its members.
+// in the unzoomed face's pixels. The last field names the element, a group or any other, that it
+// sits in and that comes before it: a hidden element hides what sits in it.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -32,7 +33,7 @@ namespace PerpetuumSoft.Instrumentation.Model
 				element.Instrument = this;
 				int[] box = parts.Skip(2).Take(4).Select(part => int.Parse(part, CultureInfo.InvariantCulture)).ToArray();
 				element.Bounds = new Rectangle(box[0], box[1], box[2], box[3]);
-				element.Group = parts.Length > 6 ? (Group)GetObject(parts[6]) : null;
+				element.Group = parts.Length > 6 ? GetObject(parts[6]) : null;
 				elements.Add(element);
 			}
 		}
@@ -68,7 +69,7 @@ namespace PerpetuumSoft.Instrumentation.Model
 	{
 		private bool visible = true;
 		internal Rectangle Bounds;
-		internal Group Group;
+		internal Element Group;
 
 		public string Name { get; internal set; }
 		public Instrument Instrument { get; internal set; }
@@ -79,7 +80,7 @@ namespace PerpetuumSoft.Instrumentation.Model
 			set { Change(ref visible, value); }
 		}
 
-		// Visible, and so is every group around it.
+		// Visible, and so is every element around it.
 		internal bool Shown
 		{
 			get { return visible && (Group == null || Group.Shown); }
