@@ -146,7 +146,7 @@ public class TransponderTests : EveryProgramTests<IndicatorForm>
 	{
 		using (IndicatorForm form = Powered())
 		{
-			foreach (var (hours, expected) in new[] { (24.0, " 00" + separator + "00AM"), (12.0, "12" + separator + "00" + separator + "00AM"), (23.0, "11" + separator + "00" + separator + "00PM") })
+			foreach (var (hours, expected) in new[] { (24.0, " 00" + separator + "00AM"), (12.0, "12" + separator + "00" + separator + "00PM"), (23.0, "11" + separator + "00" + separator + "00PM") })
 			{
 				Harness.Put<EnviroData.Fields>(data => data.LocalTimeHours = hours);
 				Harness.Raise(form, Tick);

@@ -435,7 +435,8 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			String.Compare(objectFind.Name, StringTable.es(-301238288)) != 0 &&
 			String.Compare(objectFind.Name, StringTable.es(-301238395)) != 0)
 		{
-			iw_main.ContextMenuStrip = this.ctxMenu_instrument;
+			// A lock from the panel's arguments keeps the menu off.
+			iw_main.ContextMenuStrip = InstrumentSettings.lockInstrument ? null : this.ctxMenu_instrument;
 			if (e.Button == MouseButtons.Left)
 			{
 				// While locked, dragging is refused and the cursor shows that.
@@ -820,22 +821,22 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 				}
 				//local time with AM/PM
 				string localTmeOfDay = "AM";
-				// An hour value of 24 blanks the hour part. Above 12 the value is shifted to a
-				// 12-hour clock, so 13 shows as 01 with PM.
+				// An hour value of 24 blanks the hour part. From 12 on it is PM, and the hour shows on
+				// a 12-hour clock, so 0 and 12 show as 12, and 13 as 01.
 				if (MemoryMap.EnviroData.data.LocalTimeHours == 24)
 				{
 					localTmeOfDay = "AM";
 					lTime.Text = " ";
 				}
-				else if (MemoryMap.EnviroData.data.LocalTimeHours > 12)
+				else if (MemoryMap.EnviroData.data.LocalTimeHours >= 12)
 				{
 					localTmeOfDay = "PM";
-					lTime.Text = (MemoryMap.EnviroData.data.LocalTimeHours - 12).ToString("00") + StringTable.es(-301238824);
+					lTime.Text = ((MemoryMap.EnviroData.data.LocalTimeHours + 11) % 12 + 1).ToString("00") + StringTable.es(-301238824);
 				}
 				else
 				{
 					localTmeOfDay = "AM";
-					lTime.Text = MemoryMap.EnviroData.data.LocalTimeHours.ToString("00") + StringTable.es(-301238824);
+					lTime.Text = ((MemoryMap.EnviroData.data.LocalTimeHours + 11) % 12 + 1).ToString("00") + StringTable.es(-301238824);
 				}
 				lTime.Text = lTime.Text + MemoryMap.EnviroData.data.LocalTimeMinutes.ToString("00") + StringTable.es(-301238824) + MemoryMap.EnviroData.data.LocalTimeSeconds.ToString("00") + localTmeOfDay;
 
