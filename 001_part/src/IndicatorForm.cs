@@ -171,11 +171,15 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 
 	/// <summary>
 	/// Numpad + and - change the zoom by the same 0.0075 as one wheel notch. Any other key leaves
-	/// the zoom unchanged but still saves position and zoom.
+	/// the zoom unchanged but still saves position and zoom. While locked, no key does either.
 	/// </summary>
 	private void OnKeyDown(Object sender, KeyEventArgs e)
 	{
 		//this handles the instrument zoom based on keypress using the numpad +/- keys
+		if (this.lockSystem)
+		{
+			return;
+		}
 		double factor = 0.0;
 		if (e.KeyCode == Keys.Add)
 		{
@@ -350,6 +354,8 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		if (InstrumentSettings.lockInstrument)
 		{
 			this.iw_main.ContextMenuStrip = null;
+			// The panel lock holds even when no lock was saved.
+			this.lockSystem = true;
 		}
 		// The tick rate comes from the instrument settings and is left unset until this point.
 		tmr_instrumentTick.Interval = InstrumentSettings.valueReadInterval;

@@ -165,6 +165,9 @@ public sealed class InstrumentForm : Form
 
    void InstrumentForm_KeyDown(object sender, KeyEventArgs e)
    {
+      // Locked, as with the wheel, no key resizes.
+      if (locked)
+         return;
       double delta = 0;
       if (e.KeyCode == Keys.Add)
          delta = +0.0075;
@@ -356,8 +359,12 @@ public sealed class InstrumentForm : Form
       ReadConfiguration();
       getAcfSystemsData();
 
+      // A panel lock also fixes position and size, with or without a saved Lock value.
       if (Utility.InstrumentSettings.lockInstrument == true)
+      {
          this.widgetInstrument1.ContextMenuStrip = null;
+         locked = true;
+      }
 
       //Start the widget refresh cycle
       this.tmrRefresh.Enabled = true;
@@ -1019,7 +1026,7 @@ public sealed class InstrumentForm : Form
    {
       Element element = widgetInstrument1.GetElementAt(e.X, e.Y);
       // Over a switch the hand cursor shows and the form's context menu is removed. Elsewhere the
-      // menu is restored.
+      // menu is restored, unless a panel lock removed it.
       if (string.Compare(element.Name, "switchDC2") == 0 || string.Compare(element.Name, "switchDC1") == 0 || string.Compare(element.Name, "switchBAT") == 0)
       {
          this.Cursor = Cursors.Hand;
@@ -1027,7 +1034,7 @@ public sealed class InstrumentForm : Form
       }
       else
       {
-         this.ContextMenuStrip = fmWidgetContextMenu;
+         this.ContextMenuStrip = InstrumentSettings.lockInstrument ? null : fmWidgetContextMenu;
          this.Cursor = Cursors.Default;
       }
    }

@@ -250,8 +250,9 @@ public sealed class HsiForm : System.Windows.Forms.Form
 
         // If we are running as a process disable context menu
         if (InstrumentSettings.lockInstrument) {
-            // Disable context menu for zoom and lock toggle
+            // Disable context menu for zoom and lock toggle, and lock even without a stored value
             this.nD.ContextMenuStrip = null;
+            this.keepSize = true;
         }
 
 
@@ -318,7 +319,11 @@ public sealed class HsiForm : System.Windows.Forms.Form
 
     private void DropKey(object Sender, System.Windows.Forms.KeyEventArgs k)
     {
-        // Any key other than plus and minus keeps the zoom but still resizes and saves.
+        // Any key other than plus and minus keeps the zoom but still resizes and saves. Locked,
+        // as with the wheel, no key does.
+        if (keepSize) {
+            return;
+        }
         double theScale = 0;
 
         if (k.KeyCode == Keys.Add)
@@ -399,8 +404,8 @@ public sealed class HsiForm : System.Windows.Forms.Form
             Location = new Point(offsetX, offsetY);
 
             if(IniFiles.ReadInstrumentIni(StringDecoder.ez(-1285141399), StringDecoder.ez(-1285141314)) != null) {
-                // A configured lockInstrument forces keepSize on, but only when a lock value is
-                // stored.
+                // A configured lockInstrument forces keepSize on; without a stored lock value the
+                // load does.
                 this.keepSize = (bool.Parse(IniFiles.ReadInstrumentIni(StringDecoder.ez(-1285141399), StringDecoder.ez(-1285141314))) || InstrumentSettings.lockInstrument);
             } else {
                 this.keepSize = false;
