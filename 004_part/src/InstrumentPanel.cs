@@ -244,8 +244,9 @@ public sealed class InstrumentPanel : Form
         if (InstrumentSettings.lockInstrument)
         {
             // The menu strip is attached in InitializeComponent, so clearing it here removes the
-            // right-click menu from a locked instrument.
+            // right-click menu from a locked instrument. The lock holds even when none was stored.
             IndicatorWidget.ContextMenuStrip = null;
+            isLocked = true;
         }
         timer1.Enabled = true;
         // timer1 animates every 50 ms, while readTimer sets how often new targets arrive.
@@ -751,7 +752,11 @@ public sealed class InstrumentPanel : Form
 
     private void IndicatorKeyDown(object sender, KeyEventArgs e)
     {
-        // Keypad plus and minus adjust the size
+        // Keypad plus and minus adjust the size, unless locked as for the wheel
+        if (isLocked)
+        {
+            return;
+        }
         double delta = 0;
         // Keys other than keypad plus and minus leave delta at 0, yet still reapply the zoom and
         // save.
