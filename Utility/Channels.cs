@@ -7,17 +7,17 @@ namespace Utility
 	/// <summary>The transponder's command link to the simulator's interface.</summary>
 	public static class InstrumentLink
 	{
-		public static IPAddress eg = IPAddress.Loopback;
-		public static int ef = 5000;
-		public static IPEndPoint eh = new IPEndPoint(eg, ef);
+		public static IPAddress address = IPAddress.Loopback;
+		public static int port = 5000;
+		public static IPEndPoint endPoint = new IPEndPoint(address, port);
 
-		public static void ei(string text)
+		public static void send(string text)
 		{
-			Send(eh, text);
+			SendDatagram(endPoint, text);
 		}
 
 		/// <summary>Puts the text into one UDP datagram to the endpoint.</summary>
-		internal static void Send(IPEndPoint endpoint, string text)
+		internal static void SendDatagram(IPEndPoint endpoint, string text)
 		{
 			byte[] datagram = Encoding.UTF8.GetBytes(text);
 			using (UdpClient client = new UdpClient())
@@ -30,26 +30,26 @@ namespace Utility
 	/// <summary>The HSI's command channel to the simulator's interface.</summary>
 	public static class CommandChannel
 	{
-		public static IPAddress bw = IPAddress.Loopback;
-		public static int bv = 5000;
-		public static IPEndPoint bx = new IPEndPoint(bw, bv);
+		public static IPAddress address = IPAddress.Loopback;
+		public static int port = 5000;
+		public static IPEndPoint endPoint = new IPEndPoint(address, port);
 
-		public static void bz(string text)
+		public static void send(string text)
 		{
-			InstrumentLink.Send(bx, text);
+			InstrumentLink.SendDatagram(endPoint, text);
 		}
 	}
 
 	/// <summary>The HSI's value channel, on the port after the command channel's.</summary>
 	public static class ValueChannel
 	{
-		public static IPAddress br = IPAddress.Loopback;
-		public static int bq = 5001;
-		public static IPEndPoint bs = new IPEndPoint(br, bq);
+		public static IPAddress address = IPAddress.Loopback;
+		public static int port = 5001;
+		public static IPEndPoint endPoint = new IPEndPoint(address, port);
 
-		public static void bt(string text)
+		public static void send(string text)
 		{
-			InstrumentLink.Send(bs, text);
+			InstrumentLink.SendDatagram(endPoint, text);
 		}
 	}
 }

@@ -60,7 +60,7 @@ public class UtilityTests
 	[Fact]
 	public void LinkSendsTheTextAsOneDatagram()
 	{
-		Assert.Equal("XPDR1200", Harness.Receive(5000, () => InstrumentLink.ei("XPDR1200")));
+		Assert.Equal("XPDR1200", Harness.Receive(5000, () => InstrumentLink.send("XPDR1200")));
 	}
 
 	[Fact]

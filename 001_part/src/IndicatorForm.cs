@@ -106,9 +106,9 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			ctxMenu_instrument_Exit.Visible = false;
 			toolStripSeparator2.Visible = false;
 			//
-			InstrumentLink.eg = IPAddress.Parse(InstrumentSettings.interfaceIPAddress.Trim());
-			InstrumentLink.ef = InstrumentSettings.interfacePortNumber;
-			InstrumentLink.eh = new IPEndPoint(InstrumentLink.eg, InstrumentLink.ef);
+			InstrumentLink.address = IPAddress.Parse(InstrumentSettings.interfaceIPAddress.Trim());
+			InstrumentLink.port = InstrumentSettings.interfacePortNumber;
+			InstrumentLink.endPoint = new IPEndPoint(InstrumentLink.address, InstrumentLink.port);
 			//scan ini file for lock settings
 			if (InstrumentSettings.lockInstrument == true)
 			{
@@ -121,7 +121,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			ApplicationSettings.iniPathInstrument = ApplicationSettings.dataFilePath + @"\instrumentconfig.ini";
 			// Without arguments, the endpoint is built from whatever address and port
 			// InstrumentLink already holds.
-			InstrumentLink.eh = new IPEndPoint(InstrumentLink.eg, InstrumentLink.ef);
+			InstrumentLink.endPoint = new IPEndPoint(InstrumentLink.address, InstrumentLink.port);
 		}
 		//for demo purposes...
 		if (InstrumentSettings.instrumentLicensed == false)
@@ -618,7 +618,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			code += xpndrDigit2Slider.Value.ToString();
 			code += xpndrDigit3Slider.Value.ToString();
 			code += xpndrDigit4Slider.Value.ToString();
-			InstrumentLink.ei(StringTable.es(-301239106) + code);
+			InstrumentLink.send(StringTable.es(-301239106) + code);
 		}
 	}
 
@@ -677,23 +677,23 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			}
 			else if (command == StringTable.es(-301238359))
 			{
-				InstrumentLink.ei(StringTable.es(-301239221));
+				InstrumentLink.send(StringTable.es(-301239221));
 			}
 			else if (command == StringTable.es(-301238344))
 			{
-				InstrumentLink.ei(StringTable.es(-301239206));
+				InstrumentLink.send(StringTable.es(-301239206));
 			}
 			else if (command == StringTable.es(-301238456))
 			{
-				InstrumentLink.ei(StringTable.es(-301239211));
+				InstrumentLink.send(StringTable.es(-301239211));
 			}
 			else if (command == StringTable.es(-301238439))
 			{
-				InstrumentLink.ei(StringTable.es(-301239196));
+				InstrumentLink.send(StringTable.es(-301239196));
 			}
 			else if (command == StringTable.es(-301238423))
 			{
-				InstrumentLink.ei(StringTable.es(-301239177));
+				InstrumentLink.send(StringTable.es(-301239177));
 			}
 			else if (command == StringTable.es(-301238519))
 			{
@@ -745,7 +745,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 				//start/stop the elapsed timer
 				if (useSimElapsedTimer)
 				{
-					InstrumentLink.ei(StringTable.es(-301239295));
+					InstrumentLink.send(StringTable.es(-301239295));
 				}
 				else if (tmr_rapidClock.Enabled)
 				{
@@ -761,7 +761,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 				//reset the elapsed timer
 				if (useSimElapsedTimer)
 				{
-					InstrumentLink.ei(StringTable.es(-301239278));
+					InstrumentLink.send(StringTable.es(-301239278));
 				}
 				else
 				{

@@ -150,15 +150,15 @@ public sealed class HsiForm : System.Windows.Forms.Form
             toolStripSeparator3.Visible = false;
 
             // Assign IP settings for DLL use
-            CommandChannel.bw = IPAddress.Parse(InstrumentSettings.interfaceIPAddress.Trim());
-            CommandChannel.bv = InstrumentSettings.interfacePortNumber;
-            CommandChannel.bx = new IPEndPoint(CommandChannel.bw, CommandChannel.bv);
+            CommandChannel.address = IPAddress.Parse(InstrumentSettings.interfaceIPAddress.Trim());
+            CommandChannel.port = InstrumentSettings.interfacePortNumber;
+            CommandChannel.endPoint = new IPEndPoint(CommandChannel.address, CommandChannel.port);
 
-            ValueChannel.br = IPAddress.Parse(InstrumentSettings.interfaceIPAddress.Trim());
+            ValueChannel.address = IPAddress.Parse(InstrumentSettings.interfaceIPAddress.Trim());
             // The value channel uses the port after the command channel's, so 5000 pairs with
             // 5001.
-            ValueChannel.bq = InstrumentSettings.interfacePortNumber + 1;
-            ValueChannel.bs = new IPEndPoint(ValueChannel.br, ValueChannel.bq);
+            ValueChannel.port = InstrumentSettings.interfacePortNumber + 1;
+            ValueChannel.endPoint = new IPEndPoint(ValueChannel.address, ValueChannel.port);
 
 			// If instrument is to be locked (ie. not movable) then remove context menu
 			if (InstrumentSettings.lockInstrument) {
@@ -169,8 +169,8 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			ApplicationSettings.iniPathInstrument = ApplicationSettings.dataFilePath + StringDecoder.ez(-1285141378);
 			// Outside process mode, the endpoints are built from whatever address and port the
 			// channel classes already hold.
-			CommandChannel.bx = new IPEndPoint(CommandChannel.bw, CommandChannel.bv);
-			ValueChannel.bs = new IPEndPoint(ValueChannel.br, ValueChannel.bq);
+			CommandChannel.endPoint = new IPEndPoint(CommandChannel.address, CommandChannel.port);
+			ValueChannel.endPoint = new IPEndPoint(ValueChannel.address, ValueChannel.port);
 		}
         
 
@@ -967,65 +967,65 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			}else{
 				sldCrsSelector.Value=sldCrsSelector.Value - 1;
 			}
-			// The new value is passed to ValueChannel.bt before CommandChannel.bz is called.
-			ValueChannel.bt(StringDecoder.ez(-1285141916) + sldCrsSelector.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141905));
+			// The new value is passed to ValueChannel.send before CommandChannel.send is called.
+			ValueChannel.send(StringDecoder.ez(-1285141916) + sldCrsSelector.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141905));
 		} else if(Button==StringDecoder.ez(-1285141924)) {
 			if (sldCrsSelector.Value - 1 <0) {
 				sldCrsSelector.Value = (sldCrsSelector.Value - 1) + 360;
 			}else{
 				sldCrsSelector.Value = sldCrsSelector.Value - 1;
 			}
-			ValueChannel.bt(StringDecoder.ez(-1285141949) + sldCrsSelector.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141840));
+			ValueChannel.send(StringDecoder.ez(-1285141949) + sldCrsSelector.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141840));
 		}else if(Button==StringDecoder.ez(-1285141849)) {
 			if (sldCrsSelector.Value + 1 > 360) {
 				sldCrsSelector.Value = (sldCrsSelector.Value + 1) - 360;
 			}else{
 				sldCrsSelector.Value = sldCrsSelector.Value + 1;
 			}
-			ValueChannel.bt(StringDecoder.ez(-1285141916) + sldCrsSelector.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141868));
+			ValueChannel.send(StringDecoder.ez(-1285141916) + sldCrsSelector.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141868));
 		}else if(Button==StringDecoder.ez(-1285141863)) {
 			if (sldCrsSelector.Value + 1 > 360) {
 				sldCrsSelector.Value = (sldCrsSelector.Value + 1) - 360;
 			}else{
 				sldCrsSelector.Value = sldCrsSelector.Value + 1;
 			}
-			ValueChannel.bt(StringDecoder.ez(-1285141949) + sldCrsSelector.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141880));
+			ValueChannel.send(StringDecoder.ez(-1285141949) + sldCrsSelector.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141880));
 		}else if(Button==StringDecoder.ez(-1285141761)) {
 			if (sldHeadingBug.Value - 1 <0) {
 				sldHeadingBug.Value = (sldHeadingBug.Value - 1) + 360;
 			}else{
 				sldHeadingBug.Value = sldHeadingBug.Value - 1;
 			}
-			ValueChannel.bt(StringDecoder.ez(-1285141780) + sldHeadingBug.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141801));
+			ValueChannel.send(StringDecoder.ez(-1285141780) + sldHeadingBug.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141801));
 		}else if(Button==StringDecoder.ez(-1285141820)) {
 			if (sldHeadingBug.Value - 1 <0) {
 				sldHeadingBug.Value = (sldHeadingBug.Value - 1) + 360;
 			}else{
 				sldHeadingBug.Value = sldHeadingBug.Value - 1;
 			}
-			ValueChannel.bt(StringDecoder.ez(-1285141813) + sldHeadingBug.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141704));
+			ValueChannel.send(StringDecoder.ez(-1285141813) + sldHeadingBug.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141704));
 		}else if(Button==StringDecoder.ez(-1285141713)) {
 			if (sldHeadingBug.Value + 1 > 360) {
 				sldHeadingBug.Value = (sldHeadingBug.Value + 1) - 360;
 			}else{
 				sldHeadingBug.Value = sldHeadingBug.Value + 1;
 			}
-			ValueChannel.bt(StringDecoder.ez(-1285141780) + sldHeadingBug.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141732));
+			ValueChannel.send(StringDecoder.ez(-1285141780) + sldHeadingBug.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141732));
 		}else if(Button==StringDecoder.ez(-1285141759)) {
 			if (sldHeadingBug.Value + 1 > 360) {
 				sldHeadingBug.Value = (sldHeadingBug.Value + 1) - 360;
 			}else{
 				sldHeadingBug.Value = sldHeadingBug.Value + 1;
 			}
-			ValueChannel.bt(StringDecoder.ez(-1285141813) + sldHeadingBug.Value.ToString());
-			CommandChannel.bz(StringDecoder.ez(-1285141648));
+			ValueChannel.send(StringDecoder.ez(-1285141813) + sldHeadingBug.Value.ToString());
+			CommandChannel.send(StringDecoder.ez(-1285141648));
 		}else if(Button==StringDecoder.ez(-1285141657)){
             // Pilot ADF inner
 			if (this.adf1Mode== string.Empty) {
