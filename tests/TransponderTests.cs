@@ -15,13 +15,13 @@ public class TransponderTests : EveryProgramTests<IndicatorForm>
 	protected override Size BaseSize => new Size(500, 130);
 	protected override string WheelHandler => "OnMouseWheel";
 	protected override string KeyHandler => "OnKeyDown";
-	protected override string DeactivateHandler => "Activate";
+	protected override string DeactivateHandler => "IndicatorForm_Deactivate";
 	protected override string ExitHandler => "ctxMenu_instrument_Exit_Click";
 	protected override string EvaluationHandler => "shutdownTimerTick";
 	protected override string LockItem => "ctxMenu_instrument_OnTop";
 	protected override string ResetItem => "ctxMenu_instrument_Size";
 
-	private const string Tick = "tmr_instrumentUpDateTime_Tick";
+	private const string Tick = "tmr_instrumentTick_Tick";
 	private const string MouseDown = "iw_main_MouseDown";
 	private static readonly string separator = StringTable.es(-301238824);
 
@@ -229,7 +229,7 @@ public class TransponderTests : EveryProgramTests<IndicatorForm>
 			Timer clock = (Timer)Harness.Get(form, "tmr_rapidClock");
 			Harness.Press(form, MouseDown, Token(-301238395));
 			Assert.True(clock.Enabled);
-			Harness.Set(form, "rcClock", 3724L);
+			Harness.Set(form, "localElapsedSeconds", 3724L);
 			Harness.Raise(form, "tmr_rapidClock_Tick");
 			Assert.Equal("01" + separator + "02" + separator + "05", Text(form, "xpndrClockEFT"));
 			Harness.Press(form, MouseDown, Token(-301238395));
@@ -324,7 +324,7 @@ public class TransponderTests : EveryProgramTests<IndicatorForm>
 			foreach (var (element, cursor) in new[] { ("b1vol", Cursors.Hand), ("xpndrClockDate", Cursors.Default) })
 			{
 				Point centre = Harness.Centre(form, element);
-				Harness.Call(form, "Interact_MouseMove", Harness.Face(form), new MouseEventArgs(MouseButtons.None, 0, centre.X, centre.Y, 0));
+				Harness.Call(form, "iw_main_MouseMove", Harness.Face(form), new MouseEventArgs(MouseButtons.None, 0, centre.X, centre.Y, 0));
 				Assert.Equal(cursor, form.Cursor);
 			}
 		}

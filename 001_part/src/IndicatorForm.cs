@@ -57,9 +57,9 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 	//instrument indication
 	private bool instrumentIsOn;
 	//set while a code entry is being sent, so the tick does not overwrite the digits
-	private bool setDST = false;
+	private bool sendingCode = false;
 	//local elapsed timer count in seconds
-	private long rcClock = 0;
+	private long localElapsedSeconds = 0;
 	//use the sim's elapsed timer instead of the local one
 	private bool useSimElapsedTimer = true;
 	//date display order
@@ -162,7 +162,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			//currently, the scroll wheel rotates +/- 120units depending on the scroll direction
 			//the instrument is sized for a base 1 width, so zoom default is 1.0
 			//this equates to a zoom factor of 0.0075 with each 120 unit rotation of the scroll wheel
-			double factor = ((double)e.Delta / 1000.0) / 16.0;
+			double factor = e.Delta / 1000.0 / 16.0;
 			zoomScale += factor;
 			this.IndicatorZoom(zoomScale);
 			WriteIniXY();
@@ -261,7 +261,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 	/// Also called after the options dialog closes, so changes apply without a restart. Any stored
 	/// date order other than the one alternative falls back to the default order.
 	/// </summary>
-	private void ReadingFromIni_DateMode()
+	private void ReadingFromIni_Options()
 	{
 		if (IniFiles.ReadInstrumentIni(StringTable.es(-301239611), StringTable.es(-301239596)) != null)
 		{
@@ -346,11 +346,11 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		//check for bezel display setting
 		ReadingFromIni_ToggleInstrumentBezeling();
 		//read preset code, elapsed timer and date order settings
-		ReadingFromIni_DateMode();
+		ReadingFromIni_Options();
 		//read window position and zoom
 		ReadIniXY();
 		//open the memory map readers
-		ReadingFromIni_DateTimeSettings();
+		OpenMemoryMaps();
 		if (InstrumentSettings.lockInstrument)
 		{
 			this.iw_main.ContextMenuStrip = null;
@@ -399,7 +399,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		this.iw_main.Instrument.Recalculate();
 	}
 
-	private void ReadingFromIni_DateTimeSettings()
+	private void OpenMemoryMaps()
 	{
 		//init the reader
 		MemoryMap.AcfSystemsData.openOrCreate();
@@ -543,7 +543,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		return number.ToString();
 	}
 
-	private void iw_main_MouseEnter(object sender, MouseEventArgs e)
+	private void iw_main_MouseUp(object sender, MouseEventArgs e)
 	{
 		this.Cursor = System.Windows.Forms.Cursors.Default;
 	}
@@ -562,7 +562,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 	/// Wired to Deactivate, so the position is saved whenever the form loses focus, for example
 	/// after a drag.
 	/// </summary>
-	private void Activate(object sender, EventArgs e)
+	private void IndicatorForm_Deactivate(object sender, EventArgs e)
 	{
 		//saves position when the indicator loses focus
 		WriteIniXY();
@@ -573,7 +573,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 	/// right-aligned and padded: "42" sets the sliders to 0, 0, 4, 2. An empty string or one longer
 	/// than four characters leaves all four sliders unchanged.
 	/// </summary>
-	private void ReadingFromIni_XPDR(string code)
+	private void ShowSquawkCode(string code)
 	{
 		//spread the code over the four digit sliders, padding with leading zeros
 		if (code.Length == 4)
@@ -629,7 +629,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 	/// </summary>
 	private void EnterDigit(double digit)
 	{
-		setDST = true;
+		sendingCode = true;
 		//the rectangle marks the digit being entered
 		if (xpndrRectSlider.Value == 1.0)
 		{
@@ -652,9 +652,9 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		Interact(StringTable.es(-301239127));
 		SendSquawkCode();
 		// The 250 ms pause holds the UI thread, so the next tick reads the code back from the sim
-		// only after this delay; setDST stays set for that whole span.
+		// only after this delay; sendingCode stays set for that whole span.
 		System.Threading.Thread.Sleep(250);
-		setDST = false;
+		sendingCode = false;
 	}
 
 	/// <summary>
@@ -668,11 +668,11 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			if (command == StringTable.es(-301238407))
 			{
 				//load the preset code and send it
-				setDST = true;
-				this.ReadingFromIni_XPDR(presetSquawkCode);
+				sendingCode = true;
+				this.ShowSquawkCode(presetSquawkCode);
 				SendSquawkCode();
 				System.Threading.Thread.Sleep(250);
-				setDST = false;
+				sendingCode = false;
 				xpndrRectSlider.Value = 1.0;
 			}
 			else if (command == StringTable.es(-301238359))
@@ -738,7 +738,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 				{
 					xpndrPopup.Value = xpndrPopup.Value + 1.0;
 				}
-				CountSeconds(rcClock);
+				ShowElapsedTime(localElapsedSeconds);
 			}
 			else if (command == StringTable.es(-301239154))
 			{
@@ -765,8 +765,8 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 				}
 				else
 				{
-					rcClock = 0;
-					CountSeconds(rcClock);
+					localElapsedSeconds = 0;
+					ShowElapsedTime(localElapsedSeconds);
 				}
 			}
 			else if (command == StringTable.es(-301239127))
@@ -791,13 +791,13 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		IndicatorZoom(zoomScale);
 	}
 
-	private void tmr_ctxMenuInstrument_TimeReset_CheckedChanged(object sender, EventArgs e)
+	private void ctxMenu_instrument_OnTop_CheckedChanged(object sender, EventArgs e)
 	{
 		// The native-size item is disabled while the instrument is locked.
 		ctxMenu_instrument_Size.Enabled = !ctxMenu_instrument_OnTop.Checked;
 	}
 
-	private void tmr_instrumentUpDateTime_Tick(object sender, EventArgs e)
+	private void tmr_instrumentTick_Tick(object sender, EventArgs e)
 	{
 		// Lists every command Interact handles. A press is removed from the shared button map only
 		// when it is in this list, so presses meant for other instruments stay there for them to
@@ -810,9 +810,9 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 			MemoryMap.RadioData.read();//COM radio data, but also included on this DREF the Transponder (XPDR) data
 			// instrumentIsOn here is still the power state from the previous tick, because the bus
 			// is read further down. The display therefore follows a power change one tick late.
-			if (instrumentIsOn && !setDST)
+			if (instrumentIsOn && !sendingCode)
 			{
-				this.ReadingFromIni_XPDR(MemoryMap.RadioData.data.XPNDR.ToString()); //Transponder code
+				this.ShowSquawkCode(MemoryMap.RadioData.data.XPNDR.ToString()); //Transponder code
 				this.xpndrIndentSlider.Value = MemoryMap.RadioData.data.XIDNT; //Transponder ident
 				this.xpndrLight.Value = MemoryMap.RadioData.data.XLIGHT;
 				this.xpndrMode.Value = MemoryMap.RadioData.data.XPMODE; //Transponder mode
@@ -826,25 +826,25 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 					xpndrDate.Text = MemoryMap.EnviroData.data.CurrentMonth.ToString("00") + "/" + MemoryMap.EnviroData.data.CurrentDay.ToString("00");
 				}
 				//local time with AM/PM
-				string localTmeOfDay = "AM";
+				string localTimeOfDay = "AM";
 				// An hour value of 24 blanks the hour part. From 12 on it is PM, and the hour shows on
 				// a 12-hour clock, so 0 and 12 show as 12, and 13 as 01.
 				if (MemoryMap.EnviroData.data.LocalTimeHours == 24)
 				{
-					localTmeOfDay = "AM";
+					localTimeOfDay = "AM";
 					lTime.Text = " ";
 				}
 				else if (MemoryMap.EnviroData.data.LocalTimeHours >= 12)
 				{
-					localTmeOfDay = "PM";
+					localTimeOfDay = "PM";
 					lTime.Text = ((MemoryMap.EnviroData.data.LocalTimeHours + 11) % 12 + 1).ToString("00") + StringTable.es(-301238824);
 				}
 				else
 				{
-					localTmeOfDay = "AM";
+					localTimeOfDay = "AM";
 					lTime.Text = ((MemoryMap.EnviroData.data.LocalTimeHours + 11) % 12 + 1).ToString("00") + StringTable.es(-301238824);
 				}
-				lTime.Text = lTime.Text + MemoryMap.EnviroData.data.LocalTimeMinutes.ToString("00") + StringTable.es(-301238824) + MemoryMap.EnviroData.data.LocalTimeSeconds.ToString("00") + localTmeOfDay;
+				lTime.Text = lTime.Text + MemoryMap.EnviroData.data.LocalTimeMinutes.ToString("00") + StringTable.es(-301238824) + MemoryMap.EnviroData.data.LocalTimeSeconds.ToString("00") + localTimeOfDay;
 
 				// This label keeps the unshifted 24-hour value.
 				lTimeText.Text = MemoryMap.EnviroData.data.LocalTimeHours.ToString("00") + StringTable.es(-301238824) + MemoryMap.EnviroData.data.LocalTimeMinutes.ToString("00") + StringTable.es(-301238824) + MemoryMap.EnviroData.data.LocalTimeSeconds.ToString("00");
@@ -855,7 +855,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 					ete_Clock.Text = MemoryMap.EnviroData.data.ElapsedTimeHours.ToString("00") + StringTable.es(-301238824) + MemoryMap.EnviroData.data.ElapsedTimeMinutes.ToString("00") + StringTable.es(-301238824) + MemoryMap.EnviroData.data.ElapsedTimeSeconds.ToString("00");
 				}
 			}
-			// The power state is updated on every tick, even while setDST is holding the digits.
+			// The power state is updated on every tick, even while sendingCode is holding the digits.
 			this.Instrument_SquawkOnOff(MemoryMap.AcfSystemsData.data.AvionicsPowerOn > 0); //BUS; returns zero when unpowered, non-zero
 			//now for the easy bit... read the commanded switch/rect click event
 			MemoryMap.ButtonData.getButtonPress();
@@ -908,7 +908,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 	/// Splits a second count into hours, minutes and seconds: 3725 gives 1 h, 2 min, 5 s. The count
 	/// only ever grows from zero or is reset to zero, so it is never negative here.
 	/// </summary>
-	private void CountSeconds(long seconds)
+	private void ShowElapsedTime(long seconds)
 	{
 		int elapsedInHours = 0;
 		int elapsedInMins = 0;
@@ -956,7 +956,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		ReadingFromIni_ToggleInstrumentBezeling();
 	}
 
-	private void Interact_MouseMove(object sender, MouseEventArgs e)
+	private void iw_main_MouseMove(object sender, MouseEventArgs e)
 	{
 		PerpetuumSoft.Instrumentation.Model.Element objectFind = iw_main.GetElementAt(e.X, e.Y);
 		if (String.Compare(objectFind.Name, "b4sqlText") == 0 ||
@@ -994,14 +994,14 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		OptionsDialog optionsWindow = new OptionsDialog();
 		optionsWindow.ShowDialog();
 		optionsWindow.Dispose();
-		ReadingFromIni_DateMode();
+		ReadingFromIni_Options();
 	}
 
 	private void tmr_rapidClock_Tick(object sender, EventArgs e)
 	{
-		// The rapid clock ticks every 1000 ms, so rcClock counts whole seconds.
-		rcClock = rcClock + 1;
-		CountSeconds(rcClock);
+		// The rapid clock ticks every 1000 ms, so localElapsedSeconds counts whole seconds.
+		localElapsedSeconds = localElapsedSeconds + 1;
+		ShowElapsedTime(localElapsedSeconds);
 	}
 
 	protected override void Dispose(bool disposing)
@@ -1046,8 +1046,8 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		this.iw_main.TabIndex = 2;
 		this.iw_main.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnKeyDown);
 		this.iw_main.MouseDown += new System.Windows.Forms.MouseEventHandler(this.iw_main_MouseDown);
-		this.iw_main.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Interact_MouseMove);
-		this.iw_main.MouseUp += new System.Windows.Forms.MouseEventHandler(this.iw_main_MouseEnter);
+		this.iw_main.MouseMove += new System.Windows.Forms.MouseEventHandler(this.iw_main_MouseMove);
+		this.iw_main.MouseUp += new System.Windows.Forms.MouseEventHandler(this.iw_main_MouseUp);
 		//
 		// ctxMenu_instrument
 		//
@@ -1081,7 +1081,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		this.ctxMenu_instrument_OnTop.Size = new System.Drawing.Size(185, 22);
 		this.ctxMenu_instrument_OnTop.Text = StringTable.es(-301237520);
 		this.ctxMenu_instrument_OnTop.ToolTipText = StringTable.es(-301237604);
-		this.ctxMenu_instrument_OnTop.CheckedChanged += new System.EventHandler(this.tmr_ctxMenuInstrument_TimeReset_CheckedChanged);
+		this.ctxMenu_instrument_OnTop.CheckedChanged += new System.EventHandler(this.ctxMenu_instrument_OnTop_CheckedChanged);
 		this.ctxMenu_instrument_OnTop.Click += new System.EventHandler(this.OnTopToggle);
 		//
 		// toggleBezel
@@ -1122,7 +1122,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		//
 		// tmr_instrumentTick
 		//
-		this.tmr_instrumentTick.Tick += new System.EventHandler(this.tmr_instrumentUpDateTime_Tick);
+		this.tmr_instrumentTick.Tick += new System.EventHandler(this.tmr_instrumentTick_Tick);
 		//
 		// tmr_rapidClock
 		//
@@ -1149,7 +1149,7 @@ public sealed class IndicatorForm : System.Windows.Forms.Form
 		this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 		this.TopMost = true;
 		this.TransparencyKey = System.Drawing.Color.DarkSlateGray;
-		this.Deactivate += new System.EventHandler(this.Activate);
+		this.Deactivate += new System.EventHandler(this.IndicatorForm_Deactivate);
 		this.Load += new System.EventHandler(this.OnInit);
 		this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnKeyDown);
 		this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.iw_main_MouseDown);
