@@ -16,9 +16,9 @@ public class EngineDisplayTests : EveryProgramTests<InstrumentForm>
 	protected override string WheelHandler => "InstrumentForm_MouseWheel";
 	protected override string KeyHandler => "InstrumentForm_KeyDown";
 	protected override string DeactivateHandler => "InstrumentForm_Deactivate";
-	protected override string ExitHandler => "EXItoolStripMenuItem1_Click";
+	protected override string ExitHandler => "exitToolStripMenuItem_Click";
 	protected override string EvaluationHandler => "LicenceDelayTimer_Tick";
-	protected override string LockItem => "zoomInToolStripMenuItem";
+	protected override string LockItem => "lockToolStripMenuItem";
 	protected override string ResetItem => "resizeToolStripMenuItem";
 
 	private const string Read = "tmrValueRate_Tick";
@@ -67,7 +67,7 @@ public class EngineDisplayTests : EveryProgramTests<InstrumentForm>
 		using (InstrumentForm form = Harness.Show<InstrumentForm>())
 		{
 			Assert.Equal(ApplicationSettings.dataFilePath + "_" + panel + "_" + InstrumentSettings.instrumentNumber + ".ini", ApplicationSettings.iniPathInstrument);
-			Assert.False(Harness.Item(form, "EXItoolStripMenuItem1").Available);
+			Assert.False(Harness.Item(form, "exitToolStripMenuItem").Available);
 			Assert.Equal(250, ((Timer)Harness.Get(form, "tmrValueRate")).Interval);
 		}
 	}
@@ -135,7 +135,7 @@ public class EngineDisplayTests : EveryProgramTests<InstrumentForm>
 			Harness.Raise(form, "tmrElapsedSec_Tick", 10);
 			Harness.Raise(form, Read);
 			Assert.Equal(1, Value(form, "TimerSlider"), 6);
-			Harness.Press(form, "_MouseDown", "switchDC2");
+			Harness.Press(form, "widgetInstrument1_MouseDown", "switchDC2");
 			Harness.Raise(form, Read);
 			Assert.Equal(0, Value(form, "TimerSlider"));
 			Harness.Raise(form, "tmrElapsedSec_Tick");
@@ -170,16 +170,16 @@ public class EngineDisplayTests : EveryProgramTests<InstrumentForm>
 		{
 			Assert.False(Harness.Element<Group>(form, "BACKG_BEZEL2").Visible);
 			Assert.Equal(1, Value(form, "WnCTEXT"));
-			Harness.Press(form, "_MouseDown", "switchDC1");
-			Harness.Press(form, "_MouseDown", "switchBAT");
+			Harness.Press(form, "widgetInstrument1_MouseDown", "switchDC1");
+			Harness.Press(form, "widgetInstrument1_MouseDown", "switchBAT");
 			Assert.Equal(new[] { 1.0, 1 }, new[] { Value(form, "CCStatus"), Value(form, "PSTSlider") });
-			Harness.Call(form, "_MouseUp", form, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+			Harness.Call(form, "widgetInstrument1_MouseUp", form, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
 			Assert.Equal(new[] { 0.0, 0 }, new[] { Value(form, "CCStatus"), Value(form, "PSTSlider") });
 			Harness.Put<AcfSystemsData.Fields>(data => data.AvionicsPowerOn = 0);
 			Harness.Raise(form, Read);
 			Assert.True(Harness.Element<Group>(form, "BACKG_BEZEL2").Visible);
 			Assert.Equal(0, Value(form, "WnCTEXT"));
-			Harness.Press(form, "_MouseDown", "switchDC1");
+			Harness.Press(form, "widgetInstrument1_MouseDown", "switchDC1");
 			Assert.Equal(0, Value(form, "CCStatus"));
 		}
 	}

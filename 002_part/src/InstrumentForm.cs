@@ -18,7 +18,7 @@ public sealed class InstrumentForm : Form
    private double widgetZoom = 1.0d;
    private bool locked;
    private Group bezelPartDeep = null;
-   private Group bezelPart = null;
+   private Group powerCover = null;
    private Group baseNighttime = null;
    private Group baseDaytime = null;
    /// <summary>
@@ -55,7 +55,7 @@ public sealed class InstrumentForm : Form
    /// Must match the fallback assigned in getUnits when no Tank value is stored.
    /// </summary>
    double FuelQtyForEngine = 198.35000610351562;
-   double hrFromTimeStampS = 0;
+   double fuelUsed = 0;
 
    Slider ITTSlider = null; Slider torqueSlider = null; Slider N1PSlider = null;
    Slider Fuel1Slider = null; Slider Fuel2Slider = null; Slider oilTempSlider = null;
@@ -73,12 +73,12 @@ public sealed class InstrumentForm : Form
    private System.Windows.Forms.Timer tmrRefresh;
    private System.Windows.Forms.ContextMenuStrip fmWidgetContextMenu;
    private System.Windows.Forms.ToolStripMenuItem settingToolStripMenuItem;
-   private System.Windows.Forms.ToolStripMenuItem zoomInToolStripMenuItem;
+   private System.Windows.Forms.ToolStripMenuItem lockToolStripMenuItem;
    private System.Windows.Forms.ToolStripMenuItem showScaleTicksToolStripMenuItem;
    private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
    private System.Windows.Forms.ToolStripMenuItem resizeToolStripMenuItem;
    private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
-   private System.Windows.Forms.ToolStripMenuItem EXItoolStripMenuItem1;
+   private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
    private System.Windows.Forms.Timer tmrElapsedSec;
 
 
@@ -104,7 +104,7 @@ public sealed class InstrumentForm : Form
 
          // Exit is hidden when the instrument is launched with arguments; a standalone run keeps
          // it.
-         EXItoolStripMenuItem1.Visible = false;
+         exitToolStripMenuItem.Visible = false;
          toolStripSeparator2.Visible = false;
 
          if (InstrumentSettings.lockInstrument == true)
@@ -206,7 +206,7 @@ public sealed class InstrumentForm : Form
       IniFiles.WriteInstrumentIni("configuration", "locationY", windowY.ToString());
 
       //Lock
-      IniFiles.WriteInstrumentIni("configuration", "Lock", this.zoomInToolStripMenuItem.Checked.ToString());
+      IniFiles.WriteInstrumentIni("configuration", "Lock", this.lockToolStripMenuItem.Checked.ToString());
 
       //Zoom
       IniFiles.WriteInstrumentIni("zoom", "1", widgetZoom.ToString());
@@ -245,7 +245,7 @@ public sealed class InstrumentForm : Form
          {
             locked = false;
          }
-         this.zoomInToolStripMenuItem.Checked = locked;
+         this.lockToolStripMenuItem.Checked = locked;
 
          //Zoom
          if (IniFiles.ReadInstrumentIni("zoom", "1") != null)
@@ -336,20 +336,20 @@ public sealed class InstrumentForm : Form
       ambientTempSlider = widgetInstrument1.Instrument.GetObject("AMBTSensor") as Slider;
       elapsedHrText = widgetInstrument1.Instrument.GetObject("ETEXT1") as Digits;
       // Looked up through the torque slider's instrument, so torqueSlider must be assigned first.
-      gen1AmpsSlider = ((Element)torqueSlider).Instrument.GetObject("LAMPSlider") as Slider;
-      gen2AmpsSlider = ((Element)torqueSlider).Instrument.GetObject("RAMPSlider") as Slider;
-      gen1VoltsSlider = ((Element)torqueSlider).Instrument.GetObject("LVOLTSlider") as Slider;
-      gen2VoltsSlider = ((Element)torqueSlider).Instrument.GetObject("RVOLTSlider") as Slider;
+      gen1AmpsSlider = torqueSlider.Instrument.GetObject("LAMPSlider") as Slider;
+      gen2AmpsSlider = torqueSlider.Instrument.GetObject("RAMPSlider") as Slider;
+      gen1VoltsSlider = torqueSlider.Instrument.GetObject("LVOLTSlider") as Slider;
+      gen2VoltsSlider = torqueSlider.Instrument.GetObject("RVOLTSlider") as Slider;
       dateDayText = widgetInstrument1.Instrument.GetObject("DateTEXT1") as Digits;
       dateMonthText = widgetInstrument1.Instrument.GetObject("DateTEXT2") as Digits;
       timeHrText = widgetInstrument1.Instrument.GetObject("TimeTEXT1") as Digits;
-      chipSlider = ((Element)torqueSlider).Instrument.GetObject("WnCTEXT") as Slider;
-      ccStatus = ((Element)torqueSlider).Instrument.GetObject("CCStatus") as Slider;
-      pause = ((Element)torqueSlider).Instrument.GetObject("PSTSlider") as Slider;
+      chipSlider = torqueSlider.Instrument.GetObject("WnCTEXT") as Slider;
+      ccStatus = torqueSlider.Instrument.GetObject("CCStatus") as Slider;
+      pause = torqueSlider.Instrument.GetObject("PSTSlider") as Slider;
 
       //Additional UI properties and methods
       bezelPartDeep = widgetInstrument1.Instrument.GetObject("BACKG_BEZEL") as Group;
-      bezelPart = widgetInstrument1.Instrument.GetObject("BACKG_BEZEL2") as Group;
+      powerCover = widgetInstrument1.Instrument.GetObject("BACKG_BEZEL2") as Group;
       baseNighttime = widgetInstrument1.Instrument.GetObject("LIGbase2") as Group;
       baseDaytime = widgetInstrument1.Instrument.GetObject("LIGbase1") as Group;
 
@@ -357,7 +357,7 @@ public sealed class InstrumentForm : Form
       ShowScaleTicks();
       getUnits();
       ReadConfiguration();
-      getAcfSystemsData();
+      openMemoryMaps();
 
       // A panel lock also fixes position and size, with or without a saved Lock value.
       if (Utility.InstrumentSettings.lockInstrument == true)
@@ -373,7 +373,7 @@ public sealed class InstrumentForm : Form
    }
 
 
-   private void _MouseDown(object sender, MouseEventArgs e)
+   private void widgetInstrument1_MouseDown(object sender, MouseEventArgs e)
    {
       Element element = widgetInstrument1.GetElementAt(e.X, e.Y);
       // Clicks on the three switches act as buttons. Anywhere else, a left click drags the window
@@ -412,13 +412,13 @@ public sealed class InstrumentForm : Form
 
    private void buttonPressAction(string button)
    {
-      // bezelPart is shown by the read tick exactly when the power switches report off, so switch
+      // powerCover is shown by the read tick exactly when the power switches report off, so switch
       // presses are ignored while unpowered.
-      if (!bezelPart.Visible)
+      if (!powerCover.Visible)
       {
          if (button == "FuelFlow+")
          {
-            hrFromTimeStampS = 0d;
+            fuelUsed = 0d;
          }
          else if (button == "SwitchDC1")
          {
@@ -439,7 +439,7 @@ public sealed class InstrumentForm : Form
    }
 
 
-   private void _MouseUp(object sender, MouseEventArgs e)
+   private void widgetInstrument1_MouseUp(object sender, MouseEventArgs e)
    {
       this.Cursor = Cursors.Default;
       // Releases the momentary lights set by buttonPressAction.
@@ -448,11 +448,11 @@ public sealed class InstrumentForm : Form
    }
 
 
-   private void zoomInToolStripMenuItem_Click(object sender, EventArgs e)
+   private void lockToolStripMenuItem_Click(object sender, EventArgs e)
    {
       // CheckOnClick has already toggled Checked, so this stores the new lock state.
-      IniFiles.WriteInstrumentIni("configuration", "Lock", zoomInToolStripMenuItem.Checked.ToString());
-      locked = zoomInToolStripMenuItem.Checked;
+      IniFiles.WriteInstrumentIni("configuration", "Lock", lockToolStripMenuItem.Checked.ToString());
+      locked = lockToolStripMenuItem.Checked;
    }
 
 
@@ -465,7 +465,7 @@ public sealed class InstrumentForm : Form
    }
 
 
-   private void EXItoolStripMenuItem1_Click(object sender, EventArgs e)
+   private void exitToolStripMenuItem_Click(object sender, EventArgs e)
    {
       Close();
    }
@@ -483,7 +483,7 @@ public sealed class InstrumentForm : Form
 
 
    //one-time call to initialize the loaded memory maps with saved data (or defaults if the data hasn't been previously established
-   private void getAcfSystemsData()
+   private void openMemoryMaps()
    {
       // Each map is opened before it is initialized. All must be ready before tmrValueRate's first
       // read.
@@ -540,7 +540,7 @@ public sealed class InstrumentForm : Form
             // and 10 steps gives +2 per 50 ms tick, so the needle reaches 80 after 500 ms. Each
             // new reading recomputes from wherever the needle is and replaces any steps still
             // left.
-            this.torqueSliderCurrentValue = (value - dComp) / (double)this.torqueStepNumber;
+            this.torqueSliderCurrentValue = (value - dComp) / this.torqueStepNumber;
          }
          else
          {
@@ -563,7 +563,7 @@ public sealed class InstrumentForm : Form
          if (value != dComp)
          {
             ITTStepNumber = this.defaultStepNumber;
-            this.ITTSliderCurrentValue = (value - dComp) / (double)this.ITTStepNumber;
+            this.ITTSliderCurrentValue = (value - dComp) / this.ITTStepNumber;
          }
          else
          {
@@ -578,7 +578,7 @@ public sealed class InstrumentForm : Form
          if (value != dComp)
          {
             N1PStepNumber = this.defaultStepNumber;
-            this.N1PSliderCurrentValue = (value - dComp) / (double)this.N1PStepNumber;
+            this.N1PSliderCurrentValue = (value - dComp) / this.N1PStepNumber;
          }
          else
          {
@@ -590,22 +590,21 @@ public sealed class InstrumentForm : Form
          //--------------------------------------FUEL QUANTITY--------------------------------------------
          //------Left
          //First check if simulator is generic and if so convert externally, else regular read data
-         double tempDbl7 = 0d;
+         double fuelQuantity = 0d;
          // For the Generic simulator the raw quantity is scaled by a fixed factor. Other
          // simulators are used as read.
          if (MiscData.data.Simulator == "Generic")
-            tempDbl7 = FuelData.data.FuelQty1 * 0.3654485046863556;
+            fuelQuantity = FuelData.data.FuelQty1 * 0.3654485046863556;
          else
-            tempDbl7 = FuelData.data.FuelQty1;
+            fuelQuantity = FuelData.data.FuelQty1;
 
          // A percentage of FuelQtyForEngine, so a reading equal to it shows 100.
-         double dFuelPercent = tempDbl7 / FuelQtyForEngine * 100.0;
-         value = dFuelPercent;
+         value = fuelQuantity / FuelQtyForEngine * 100.0;
          dComp = this.Fuel1Slider.Value;
          if (value != dComp)
          {
             Fuel1StepNumber = this.defaultStepNumber;
-            this.Fuel1SliderCurrentValue = (value - dComp) / (double)this.Fuel1StepNumber;
+            this.Fuel1SliderCurrentValue = (value - dComp) / this.Fuel1StepNumber;
          }
          else
          {
@@ -616,17 +615,16 @@ public sealed class InstrumentForm : Form
          //------Right
          //First check if simulator is generic and if so convert externally, else regular read data
          if (MiscData.data.Simulator == "Generic")
-            tempDbl7 = FuelData.data.FuelQty2 * 0.3654485046863556;
+            fuelQuantity = FuelData.data.FuelQty2 * 0.3654485046863556;
          else
-            tempDbl7 = FuelData.data.FuelQty2;
+            fuelQuantity = FuelData.data.FuelQty2;
 
-         dFuelPercent = tempDbl7 / FuelQtyForEngine * 100.0;
-         value = dFuelPercent;
+         value = fuelQuantity / FuelQtyForEngine * 100.0;
          dComp = this.Fuel2Slider.Value;
          if (value != dComp)
          {
             Fuel2StepNumber = this.defaultStepNumber;
-            this.Fuel2SliderCurrentValue = (value - dComp) / (double)this.Fuel2StepNumber;
+            this.Fuel2SliderCurrentValue = (value - dComp) / this.Fuel2StepNumber;
          }
          else
          {
@@ -649,7 +647,7 @@ public sealed class InstrumentForm : Form
          if (value != dComp)
          {
             oilTempStepNumber = this.defaultStepNumber;
-            this.oilTempSliderCurrentValue = (value - dComp) / (double)this.oilTempStepNumber;
+            this.oilTempSliderCurrentValue = (value - dComp) / this.oilTempStepNumber;
          }
          else
          {
@@ -664,7 +662,7 @@ public sealed class InstrumentForm : Form
          if (value != dComp)
          {
             oilPressStepNumber = this.defaultStepNumber;
-            this.oilPressSliderCurrentValue = (value - dComp) / (double)this.oilPressStepNumber;
+            this.oilPressSliderCurrentValue = (value - dComp) / this.oilPressStepNumber;
          }
          else
          {
@@ -707,7 +705,7 @@ public sealed class InstrumentForm : Form
          if (value != dComp)
          {
             fuelFlowStepNumber = this.defaultStepNumber;
-            this.fuelFlowSliderCurrentValue = (value - dComp) / (double)this.fuelFlowStepNumber;
+            this.fuelFlowSliderCurrentValue = (value - dComp) / this.fuelFlowStepNumber;
          }
          else
          {
@@ -727,9 +725,9 @@ public sealed class InstrumentForm : Form
             if (this.tmrElapsedSec.Enabled == true)
                this.tmrElapsedSec.Enabled = false;
          }
-         if (timerSlider.Value != hrFromTimeStampS)
+         if (timerSlider.Value != fuelUsed)
          {
-            timerSlider.Value = hrFromTimeStampS;
+            timerSlider.Value = fuelUsed;
          }
 
 
@@ -739,7 +737,7 @@ public sealed class InstrumentForm : Form
          if (value != dComp)
          {
             rpmPropStepNumber = this.defaultStepNumber;
-            this.rpmPropSliderCurrentValue = (value - dComp) / (double)this.rpmPropStepNumber;
+            this.rpmPropSliderCurrentValue = (value - dComp) / this.rpmPropStepNumber;
          }
          else
          {
@@ -761,10 +759,10 @@ public sealed class InstrumentForm : Form
             // Endurance comes from the displayed needles, not the raw data: whole hours, then the
             // fraction turned into minutes. For example, a total of 1500 and a flow of 400 give
             // 3.75, shown as "03:45". If either value is zero or below, "00:00" is shown.
-            double variable = Math.Floor(this.fuelTotal.Value / this.fuelFlowSlider.Value);
-            double numSec = fuelTotal.Value / fuelFlowSlider.Value - variable;
-            numSec = Math.Floor(60 * numSec);
-            elapsedHrText.Text = (Convert.ToInt32(variable).ToString("00")) + ":" + (Convert.ToInt32(numSec).ToString("00"));
+            double enduranceHours = Math.Floor(this.fuelTotal.Value / this.fuelFlowSlider.Value);
+            double enduranceMinutes = fuelTotal.Value / fuelFlowSlider.Value - enduranceHours;
+            enduranceMinutes = Math.Floor(60 * enduranceMinutes);
+            elapsedHrText.Text = (Convert.ToInt32(enduranceHours).ToString("00")) + ":" + (Convert.ToInt32(enduranceMinutes).ToString("00"));
          }
          else
             elapsedHrText.Text = "00:00";
@@ -825,18 +823,18 @@ public sealed class InstrumentForm : Form
          //--------------------------------------WARNING CAUTION--------------------------------------------
          if (chipSlider.Value != AnnunciatorData.data.Engine1Chip)
          {
-            chipSlider.Value = (double)AnnunciatorData.data.Engine1Chip;
+            chipSlider.Value = AnnunciatorData.data.Engine1Chip;
          }
 
 
          //-------------------------------------Annunciator Lights---------------------------------------
 
-         bezelPart.Visible = !PowerUtils.IsSwitchedOn(powerSwitcherBatOnOffStatus, powerSwitcherDC2OnOffStatus);
+         powerCover.Visible = !PowerUtils.IsSwitchedOn(powerSwitcherBatOnOffStatus, powerSwitcherDC2OnOffStatus);
 
-         // bezelPart's visibility is the power-off state that buttonPressAction checks. While it
+         // powerCover's visibility is the power-off state that buttonPressAction checks. While it
          // is shown, the chip and momentary lights are forced to zero every tick, after the chip
          // value was copied above.
-         if (bezelPart.Visible)
+         if (powerCover.Visible)
          {
             chipSlider.Value = 0d;
             ccStatus.Value = 0d;
@@ -864,11 +862,11 @@ public sealed class InstrumentForm : Form
             // In Daytime mode the night base is shown while it is dark and night mode is enabled.
             // In Nighttime mode the day base is toggled instead. Any other lighting value leaves
             // both as they are.
-            baseNighttime.Visible = ((double)EnviroData.data.IsDark > 0.0d) && InstrumentSettings.enableNightMode;
+            baseNighttime.Visible = (EnviroData.data.IsDark > 0.0d) && InstrumentSettings.enableNightMode;
          }
          else if (InstrumentSettings.instrumentLighting == "Nighttime")
          {
-            baseDaytime.Visible = ((double)EnviroData.data.IsDark > 0.0d) && InstrumentSettings.enableNightMode;
+            baseDaytime.Visible = (EnviroData.data.IsDark > 0.0d) && InstrumentSettings.enableNightMode;
          }
       }
       catch
@@ -1010,19 +1008,19 @@ public sealed class InstrumentForm : Form
 
 
    /// <summary>
-   /// Each one-second tick adds one second's share of the hourly flow, so hrFromTimeStampS
+   /// Each one-second tick adds one second's share of the hourly flow, so fuelUsed
    /// accumulates fuel used. For example, 360 per hour adds 0.1 per tick. It runs only while the
    /// fuel flow needle is above zero, and the FuelFlow+ action resets it.
    /// </summary>
    private void tmrElapsedSec_Tick(object sender, EventArgs e)
    {
-      //convert fuel flow from hr to sec for total  hrFromTimeStampS
+      //convert fuel flow from hr to sec for total  fuelUsed
       double fuelFlowSec = this.fuelFlowSlider.Value / 3600.0;
-      this.hrFromTimeStampS += fuelFlowSec;    //Add on a second of flow at a time from this second
+      this.fuelUsed += fuelFlowSec;    //Add on a second of flow at a time from this second
    }
 
 
-   private void _MouseMove(object sender, MouseEventArgs e)
+   private void widgetInstrument1_MouseMove(object sender, MouseEventArgs e)
    {
       Element element = widgetInstrument1.GetElementAt(e.X, e.Y);
       // Over a switch the hand cursor shows and the form's context menu is removed. Elsewhere the
@@ -1063,12 +1061,12 @@ public sealed class InstrumentForm : Form
       this.widgetInstrument1 = new PerpetuumSoft.Instrumentation.Windows.Forms.Widget();
       this.fmWidgetContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
       this.settingToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-      this.zoomInToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+      this.lockToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       this.showScaleTicksToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
       this.resizeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-      this.EXItoolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+      this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       this.tmrValueRate = new System.Windows.Forms.Timer(this.components);
       this.tmrRefresh = new System.Windows.Forms.Timer(this.components);
       this.tmrElapsedSec = new System.Windows.Forms.Timer(this.components);
@@ -1087,21 +1085,21 @@ public sealed class InstrumentForm : Form
       this.widgetInstrument1.Size = new System.Drawing.Size(580, 900);
       this.widgetInstrument1.TabIndex = 1;
       this.widgetInstrument1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.InstrumentForm_KeyDown);
-      this.widgetInstrument1.MouseDown += new System.Windows.Forms.MouseEventHandler(this._MouseDown);
-      this.widgetInstrument1.MouseMove += new System.Windows.Forms.MouseEventHandler(this._MouseMove);
-      this.widgetInstrument1.MouseUp += new System.Windows.Forms.MouseEventHandler(this._MouseUp);
+      this.widgetInstrument1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.widgetInstrument1_MouseDown);
+      this.widgetInstrument1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.widgetInstrument1_MouseMove);
+      this.widgetInstrument1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.widgetInstrument1_MouseUp);
       // 
       // fmWidgetContextMenu
       // 
       this.fmWidgetContextMenu.Font = new System.Drawing.Font("Segoe UI", 9F);
       this.fmWidgetContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
          this.settingToolStripMenuItem,
-         this.zoomInToolStripMenuItem,
+         this.lockToolStripMenuItem,
          this.showScaleTicksToolStripMenuItem,
          this.toolStripSeparator1,
          this.resizeToolStripMenuItem,
          this.toolStripSeparator2,
-         this.EXItoolStripMenuItem1});
+         this.exitToolStripMenuItem});
       this.fmWidgetContextMenu.Name = "fmWidgetContextMenu";
       this.fmWidgetContextMenu.Size = new System.Drawing.Size(186, 126);
       // 
@@ -1114,16 +1112,16 @@ public sealed class InstrumentForm : Form
       this.settingToolStripMenuItem.ToolTipText = "Instrument settings";
       this.settingToolStripMenuItem.Click += new System.EventHandler(this.SettingToolStripMenuItem_Click);
       // 
-      // zoomInToolStripMenuItem
+      // lockToolStripMenuItem
       // 
-      this.zoomInToolStripMenuItem.CheckOnClick = true;
-      this.zoomInToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("zoomInToolStripMenuItem.Image")));
-      this.zoomInToolStripMenuItem.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-      this.zoomInToolStripMenuItem.Name = "zoomInToolStripMenuItem";
-      this.zoomInToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
-      this.zoomInToolStripMenuItem.Text = "Lock";
-      this.zoomInToolStripMenuItem.ToolTipText = "Lock position and size";
-      this.zoomInToolStripMenuItem.Click += new System.EventHandler(this.zoomInToolStripMenuItem_Click);
+      this.lockToolStripMenuItem.CheckOnClick = true;
+      this.lockToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("lockToolStripMenuItem.Image")));
+      this.lockToolStripMenuItem.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+      this.lockToolStripMenuItem.Name = "lockToolStripMenuItem";
+      this.lockToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
+      this.lockToolStripMenuItem.Text = "Lock";
+      this.lockToolStripMenuItem.ToolTipText = "Lock position and size";
+      this.lockToolStripMenuItem.Click += new System.EventHandler(this.lockToolStripMenuItem_Click);
       // 
       // showScaleTicksToolStripMenuItem
       // 
@@ -1152,14 +1150,14 @@ public sealed class InstrumentForm : Form
       this.toolStripSeparator2.Name = "toolStripSeparator2";
       this.toolStripSeparator2.Size = new System.Drawing.Size(182, 6);
       // 
-      // EXItoolStripMenuItem1
+      // exitToolStripMenuItem
       // 
-      this.EXItoolStripMenuItem1.Image = ((System.Drawing.Image)(resources.GetObject("EXItoolStripMenuItem1.Image")));
-      this.EXItoolStripMenuItem1.Name = "EXItoolStripMenuItem1";
-      this.EXItoolStripMenuItem1.Size = new System.Drawing.Size(185, 22);
-      this.EXItoolStripMenuItem1.Text = "Exit";
-      this.EXItoolStripMenuItem1.ToolTipText = "Close the instrument";
-      this.EXItoolStripMenuItem1.Click += new System.EventHandler(this.EXItoolStripMenuItem1_Click);
+      this.exitToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("exitToolStripMenuItem.Image")));
+      this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
+      this.exitToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
+      this.exitToolStripMenuItem.Text = "Exit";
+      this.exitToolStripMenuItem.ToolTipText = "Close the instrument";
+      this.exitToolStripMenuItem.Click += new System.EventHandler(this.exitToolStripMenuItem_Click);
       // 
       // tmrValueRate
       // 
@@ -1198,7 +1196,7 @@ public sealed class InstrumentForm : Form
       this.Deactivate += new System.EventHandler(this.InstrumentForm_Deactivate);
       this.Load += new System.EventHandler(this.instrument_Load);
       this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.InstrumentForm_KeyDown);
-      this.MouseDown += new System.Windows.Forms.MouseEventHandler(this._MouseDown);
+      this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.widgetInstrument1_MouseDown);
       this.fmWidgetContextMenu.ResumeLayout(false);
       this.ResumeLayout(false);
    }
