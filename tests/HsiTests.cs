@@ -14,7 +14,7 @@ public class HsiTests : EveryProgramTests<HsiForm>
 {
 	protected override Size BaseSize => new Size(320, 320);
 	protected override string WheelHandler => "MouseWheelHandler";
-	protected override string KeyHandler => "DropKey";
+	protected override string KeyHandler => "nD_KeyDown";
 	protected override string DeactivateHandler => "HsiForm_Deactivate";
 	protected override string ExitHandler => "mnuClose_Click";
 	protected override string EvaluationHandler => "LicenseWatermark";

@@ -28,7 +28,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 	private int intSteppingBy = InstrumentSettings.defaultStepping;
 
 	// Display side and heading source
-	private string adfMode = StringDecoder.ez(-1285140950);
+	private string displaySide = StringDecoder.ez(-1285140950);
 	/// <summary>
 	/// get_Settings replaces this on load, and its fallback there is a different one of the three
 	/// source values.
@@ -97,7 +97,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
     private PerpetuumSoft.Instrumentation.Model.Group sldHSIGlideP;
     private PerpetuumSoft.Instrumentation.Model.Group sldHSIGlideC;
     private PerpetuumSoft.Instrumentation.Model.Group sldHSIVoR;
-    private PerpetuumSoft.Instrumentation.Model.Group sldHSIVoRDc;
+    private PerpetuumSoft.Instrumentation.Model.Group powerCover;
     private PerpetuumSoft.Instrumentation.Model.Needle sldCrsPilot;
     private PerpetuumSoft.Instrumentation.Model.Needle sldCrsCopilot;
     private PerpetuumSoft.Instrumentation.Model.Slider sldDistance;
@@ -107,7 +107,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
     private static PerpetuumSoft.Instrumentation.Model.Slider sldADF2_Needle;
     private PerpetuumSoft.Instrumentation.Model.Label lblADF1;
     private PerpetuumSoft.Instrumentation.Model.Label lblADF2;
-    private static PerpetuumSoft.Instrumentation.Model.Slider sldMini50;
+    private static PerpetuumSoft.Instrumentation.Model.Slider sldArc;
 
 
 
@@ -225,11 +225,11 @@ public sealed class HsiForm : System.Windows.Forms.Form
         this.lblMIN = nD.Instrument.GetObject(StringDecoder.ez(-1285141163)) as PerpetuumSoft.Instrumentation.Model.Label;
         sldADF1_Needle = nD.Instrument.GetObject(StringDecoder.ez(-1285141179)) as PerpetuumSoft.Instrumentation.Model.Slider;
         sldADF2_Needle = nD.Instrument.GetObject(StringDecoder.ez(-1285141068)) as PerpetuumSoft.Instrumentation.Model.Slider;
-        sldMini50 = nD.Instrument.GetObject(StringDecoder.ez(-1285141061)) as PerpetuumSoft.Instrumentation.Model.Slider;
+        sldArc = nD.Instrument.GetObject(StringDecoder.ez(-1285141061)) as PerpetuumSoft.Instrumentation.Model.Slider;
         this.lblADF1 = nD.Instrument.GetObject(StringDecoder.ez(-1285141100)) as PerpetuumSoft.Instrumentation.Model.Label;
         this.lblADF2 = nD.Instrument.GetObject(StringDecoder.ez(-1285141120)) as PerpetuumSoft.Instrumentation.Model.Label;
         this.sldHSIGlideP = nD.Instrument.GetObject(StringDecoder.ez(-1285140996)) as PerpetuumSoft.Instrumentation.Model.Group;
-        this.sldHSIVoRDc = nD.Instrument.GetObject(StringDecoder.ez(-1285141011)) as PerpetuumSoft.Instrumentation.Model.Group;
+        this.powerCover = nD.Instrument.GetObject(StringDecoder.ez(-1285141011)) as PerpetuumSoft.Instrumentation.Model.Group;
         this.sldHSIGlideC = nD.Instrument.GetObject(StringDecoder.ez(-1285141026)) as PerpetuumSoft.Instrumentation.Model.Group;
         this.sldHSIVoR = nD.Instrument.GetObject(StringDecoder.ez(-1285141962)) as PerpetuumSoft.Instrumentation.Model.Group;
 
@@ -317,7 +317,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 
 	}
 
-    private void DropKey(object Sender, System.Windows.Forms.KeyEventArgs k)
+    private void nD_KeyDown(object Sender, System.Windows.Forms.KeyEventArgs k)
     {
         // Any key other than plus and minus keeps the zoom but still resizes and saves. Locked,
         // as with the wheel, no key does.
@@ -347,7 +347,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
         Screen theScreenObject = Screen.FromControl(this);
         // Position is stored as a screen index plus an offset from that screen's top-left corner.
         // A form at x 2020 on a screen starting at 1920 stores 100.
-        int theScreenNumber = Array.IndexOf(Screen.AllScreens, (Screen)theScreenObject);
+        int theScreenNumber = Array.IndexOf(Screen.AllScreens, theScreenObject);
 
         //    Get the primary display cooridnates (as an offset to those of the instrument
         Rectangle theBoundsObject = theScreenObject.Bounds;
@@ -425,7 +425,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
     }
 
     /// <summary>
-    /// Missing keys fall back to defaults. adfMode takes the same string the read tick uses as the
+    /// Missing keys fall back to defaults. displaySide takes the same string the read tick uses as the
     /// pilot side, and pfdsource takes the third of its three values. Bus power defaults to on and
     /// on-by-default to off. Text that is present but not a boolean makes Convert.ToBoolean throw.
     /// </summary>
@@ -434,11 +434,11 @@ public sealed class HsiForm : System.Windows.Forms.Form
 
         if (IniFiles.ReadInstrumentIni(StringDecoder.ez(-1285140933), StringDecoder.ez(-1285140950)) != null)
         {
-            adfMode = IniFiles.ReadInstrumentIni(StringDecoder.ez(-1285140933), StringDecoder.ez(-1285140950));
+            displaySide = IniFiles.ReadInstrumentIni(StringDecoder.ez(-1285140933), StringDecoder.ez(-1285140950));
         }
         else
         {
-            adfMode = StringDecoder.ez(-1285140950);
+            displaySide = StringDecoder.ez(-1285140950);
         }
 
 
@@ -702,7 +702,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			double target = 0;
 
 			// Heading
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				if (pfdsource == StringDecoder.ez(-1285140888)) {
 					target = MemoryMap.FlightData.data.VacuumHeadingPilot;
 				} else if (pfdsource == StringDecoder.ez(-1285140899)) {
@@ -741,7 +741,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			setNeedleSteps(target, sldHeadingCard.Value * -1, ref m_intHeadingSteps, ref m_douHeadingDelta);
 
 			// Heading bug
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				target = MemoryMap.AutoPilotData.data.HeadingSelectedPilot;
 			} else if (MemoryMap.MiscData.data.Simulator == simulatorName) {
 				target = MemoryMap.AutoPilotData.data.HeadingSelectedCopilot;
@@ -751,7 +751,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			setNeedleSteps(target, sldHeadingBug.Value, ref m_intHeadingbugSteps, ref m_douHeadingbugDelta);
 
 			// Course
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				target = MemoryMap.HSIData.data.CRSPilot;
 			} else {
 				target = MemoryMap.HSIData.data.CRSCopilot;
@@ -759,7 +759,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			setNeedleSteps(target, sldCrsSelector.Value, ref m_intCrsPilotSteps, ref m_douCrsPilotDelta);
 
 			// Course deviation
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				// The deviation is doubled before it reaches sldHdef, so a reading of 1.5 drives
 				// the slider to 3.
 				target = MemoryMap.HSIData.data.HDEFPilot * 2;
@@ -776,40 +776,40 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			}
 
 			// TO/FROM, source, DME, speed and distance
-			if (adfMode == pilotSide) {
-				// setAPAltSel reads sldNavSource, which is only updated a few lines below, so it
+			if (displaySide == pilotSide) {
+				// setToFrom reads sldNavSource, which is only updated a few lines below, so it
 				// sees the source from the previous read.
-				setAPAltSel(MemoryMap.HSIData.data.TFPilot);
-			} else if (adfMode == copilotSide) {
-				setAPAltSel(MemoryMap.HSIData.data.TFCopilot);
+				setToFrom(MemoryMap.HSIData.data.TFPilot);
+			} else if (displaySide == copilotSide) {
+				setToFrom(MemoryMap.HSIData.data.TFCopilot);
 			}
 
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				sldNavSource.Value = MemoryMap.HSIData.data.SRCPilot;
-			} else if (adfMode == copilotSide) {
+			} else if (displaySide == copilotSide) {
 				sldNavSource.Value = MemoryMap.HSIData.data.SRCCopilot;
 			}
 
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				sldDME.Value = MemoryMap.HSIData.data.DMEPilot;
-			} else if (adfMode == copilotSide) {
+			} else if (displaySide == copilotSide) {
 				sldDME.Value = MemoryMap.HSIData.data.DMECopilot;
 			}
 
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				m_douSpeed = MemoryMap.HSIData.data.SPDPilot;
-			} else if (adfMode == copilotSide) {
+			} else if (displaySide == copilotSide) {
 				m_douSpeed = MemoryMap.HSIData.data.SPDCopilot;
 			}
 
-			if (adfMode == pilotSide) {
+			if (displaySide == pilotSide) {
 				// Distance is rounded to two places and capped at 999.9 before it is shown. The
 				// time to station is computed from that capped value.
-				sldDistance.Value = fixDISSpd(Math.Round(MemoryMap.HSIData.data.DISPilot, 2));
-				SetVS(m_douSpeed, sldDistance.Value);
-			} else if (adfMode == copilotSide) {
-				sldDistance.Value = fixDISSpd(Math.Round(MemoryMap.HSIData.data.DISCopilot, 2));
-				SetVS(m_douSpeed, sldDistance.Value);
+				sldDistance.Value = capDistance(Math.Round(MemoryMap.HSIData.data.DISPilot, 2));
+				setTimeToStation(m_douSpeed, sldDistance.Value);
+			} else if (displaySide == copilotSide) {
+				sldDistance.Value = capDistance(Math.Round(MemoryMap.HSIData.data.DISCopilot, 2));
+				setTimeToStation(m_douSpeed, sldDistance.Value);
 			}
 
 			// Ground speed
@@ -851,18 +851,18 @@ public sealed class HsiForm : System.Windows.Forms.Form
 				setADF1(MemoryMap.HSIData.data.ArrowSGL);
 				setADF2(MemoryMap.HSIData.data.ArrowDBL);
 				if (MemoryMap.HSIData.data.Arc == 1) {
-					setADFStandby(1);
+					setArc(1);
 				} else if (MemoryMap.HSIData.data.Arc == 2) {
-					setADFStandby(0);
+					setArc(0);
 				}
 			}
 
 			// Panel buttons
 			MemoryMap.ButtonData.getButtonPress();
-			if (pilotButtons.Contains(MemoryMap.ButtonData.data.ButtonPressed) && adfMode == pilotSide) {
+			if (pilotButtons.Contains(MemoryMap.ButtonData.data.ButtonPressed) && displaySide == pilotSide) {
 				NAVTune(MemoryMap.ButtonData.data.ButtonPressed);
 				MemoryMap.ButtonData.removeButtonPress();
-			} else if (copilotButtons.Contains(MemoryMap.ButtonData.data.ButtonPressed) && adfMode == copilotSide) {
+			} else if (copilotButtons.Contains(MemoryMap.ButtonData.data.ButtonPressed) && displaySide == copilotSide) {
 				NAVTune(MemoryMap.ButtonData.data.ButtonPressed);
 				MemoryMap.ButtonData.removeButtonPress();
 			}
@@ -878,33 +878,33 @@ public sealed class HsiForm : System.Windows.Forms.Form
 		try {
 			// The cover group is visible exactly when there is no power. It is only written when
 			// that has to change.
-			if (sldHSIVoRDc.Visible == isPowered) {
-				sldHSIVoRDc.Visible = !isPowered;
+			if (powerCover.Visible == isPowered) {
+				powerCover.Visible = !isPowered;
 			}
 		} catch {
 		}
 	}
 
 	// TO/FROM indication
-	private void setAPAltSel(double myAP) {
+	private void setToFrom(double toFrom) {
 		// A value of 0 hides both course pointers, the distance and the time. A value of 1 or 2
 		// shows one pointer, but only while the nav source is below 2. Every other combination
 		// hides them all.
-		if(myAP==0)
+		if(toFrom==0)
 		{
 			this.sldCrsCopilot.Visible = false;
 			this.sldCrsPilot.Visible = false;
 			this.sldDistance.Visible = false;
 			this.lblMIN.Visible = false;
 		}
-		else if (myAP==1 && this.sldNavSource.Value <2)
+		else if (toFrom==1 && this.sldNavSource.Value <2)
 		{
 			this.sldCrsCopilot.Visible = false;
 			this.sldCrsPilot.Visible = true;
 			this.sldDistance.Visible = true;
 			this.lblMIN.Visible = true;
 		}
-		else if(myAP==2 && this.sldNavSource.Value <2)
+		else if(toFrom==2 && this.sldNavSource.Value <2)
 		{
 			this.sldCrsCopilot.Visible = true;
 			this.sldCrsPilot.Visible = false;
@@ -920,17 +920,16 @@ public sealed class HsiForm : System.Windows.Forms.Form
 	}
 
 	// Set time to station
-	private void SetVS(double VS,double GS)
+	private void setTimeToStation(double speed,double distance)
 	{
-		// As called, VS receives the speed and GS the distance. Minutes are distance / speed * 60,
-		// split into hours and minutes: 150 at 100 gives 90 minutes, shown as 1 and 30. A speed of
-		// 1 or less, or no distance, shows the fixed text below. More than 99 hours shows another
-		// fixed text.
-		if (VS >1 && GS >0) {
+		// Minutes are distance / speed * 60, split into hours and minutes: 150 at 100 gives 90
+		// minutes, shown as 1 and 30. A speed of 1 or less, or no distance, shows the fixed text
+		// below. More than 99 hours shows another fixed text.
+		if (speed >1 && distance >0) {
 
-		double FPM = GS / VS * 60;
-		double h = Math.Floor(FPM / 60);
-		double mi = FPM - h * 60;
+		double minutes = distance / speed * 60;
+		double h = Math.Floor(minutes / 60);
+		double mi = minutes - h * 60;
 		if (h > 99) {
 			this.lblMIN.Text = StringDecoder.ez(-1285141970);
 		}else{
@@ -942,12 +941,12 @@ public sealed class HsiForm : System.Windows.Forms.Form
 	
 	}
 
-	private double fixDISSpd(double test) {
+	private double capDistance(double distance) {
 
-		if (test >=999.9) {
+		if (distance >=999.9) {
 			return 999.9;
 		}else{
-			return test;
+			return distance;
 		}
 
 	}
@@ -1119,29 +1118,29 @@ public sealed class HsiForm : System.Windows.Forms.Form
 			}
 			this.adfModeLock=false;
 		}else if(Button==StringDecoder.ez(-1285141521)) {
-			sldMini50.Value = 0;
+			sldArc.Value = 0;
             this.adfModeLock = false;
         } else if (Button==StringDecoder.ez(-1285141549)) {
-			sldMini50.Value = 0;
+			sldArc.Value = 0;
             this.adfModeLock = false;
         } else if (Button==StringDecoder.ez(-1285141567))
         {
-            sldMini50.Value = 1;
+            sldArc.Value = 1;
             this.adfModeLock = false;
         } else if (Button==StringDecoder.ez(-1285142475)) {
-			sldMini50.Value = 1;
+			sldArc.Value = 1;
             this.adfModeLock = false;
         }
 		
 	}
 
     #region ForServer
-    private void setADFStandby(double adfStandby)
+    private void setArc(double arc)
     {
-        // sldMini50 is written only when the value differs.
-        if (sldMini50.Value != adfStandby)
+        // sldArc is written only when the value differs.
+        if (sldArc.Value != arc)
         {
-            sldMini50.Value = adfStandby;
+            sldArc.Value = arc;
         }
     }
 
@@ -1252,7 +1251,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 		this.nD.Name = StringDecoder.ez(-1285142464);
 		this.nD.Size = new System.Drawing.Size(320, 320);
 		this.nD.TabIndex = 1;
-		this.nD.KeyDown += new System.Windows.Forms.KeyEventHandler(this.DropKey);
+		this.nD.KeyDown += new System.Windows.Forms.KeyEventHandler(this.nD_KeyDown);
 		this.nD.MouseDown += new System.Windows.Forms.MouseEventHandler(this.nD_MouseDown);
 		this.nD.MouseUp += new System.Windows.Forms.MouseEventHandler(this.nD_MouseUp);
 		// 
@@ -1343,7 +1342,7 @@ public sealed class HsiForm : System.Windows.Forms.Form
 		this.TransparencyKey = System.Drawing.Color.DarkSlateGray;
 		this.Deactivate += new System.EventHandler(this.HsiForm_Deactivate);
 		this.Load += new System.EventHandler(this.HsiForm_OnLoad);
-		this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.DropKey);
+		this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.nD_KeyDown);
 		this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.nD_MouseDown);
 		this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.nD_MouseUp);
 		this.contextMenuStrip1.ResumeLayout(false);
