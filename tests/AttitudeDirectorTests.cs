@@ -21,7 +21,7 @@ public class AttitudeDirectorTests : EveryProgramTests<InstrumentPanel>
 	protected override string ResetItem => "resetZoomToolStripMenuItem";
 
 	private const string Read = "readTimer_Tick";
-	private const string Step = "timer_Tick";
+	private const string Step = "animationTimer_Tick";
 	private static readonly string flightDirector = StringTable.am(1823913869);
 	private static readonly string overlay = StringTable.am(1823913976);
 
@@ -46,7 +46,7 @@ public class AttitudeDirectorTests : EveryProgramTests<InstrumentPanel>
 		{
 			Assert.Equal(ApplicationSettings.dataFilePath + "\\ArtificialHorizonInstrument.ini", ApplicationSettings.iniPathInstrument);
 			Assert.True(Harness.Item(form, "exitToolStripMenuItem").Available);
-			Assert.True(((Timer)Harness.Get(form, "timer1")).Enabled);
+			Assert.True(((Timer)Harness.Get(form, "animationTimer")).Enabled);
 			Assert.True(((Timer)Harness.Get(form, "readTimer")).Enabled);
 		}
 	}

@@ -15,7 +15,7 @@ public sealed class InstrumentPanel : Form
     /// </summary>
     private System.ComponentModel.IContainer components = null;
 
-    private Timer timer1;
+    private Timer animationTimer;
     private Timer readTimer;
     private IndicatorWidget IndicatorWidget;
     private ContextMenuStrip instrumentContextMenu;
@@ -35,10 +35,10 @@ public sealed class InstrumentPanel : Form
     private bool powerSwitch1 = true;
 
     private bool powerSwitch2;
-    private string powerStation = "Pilot"; // pilot/copilot to monitor
+    private string station = "Pilot"; // pilot/copilot to monitor
 
     // Animation parameters
-    private double slipIncrement, pitchIncrement, rollIncrement, hdefValue, vdefValue, fdPitchIncrement, fdRollIncrement;
+    private double slipIncrement, pitchIncrement, rollIncrement, hdefIncrement, vdefIncrement, fdPitchIncrement, fdRollIncrement;
 
     /// <summary>
     /// Number of 50 ms animation ticks used to reach each new target.
@@ -58,7 +58,7 @@ public sealed class InstrumentPanel : Form
         fdRollMsgCount;
 
     // Display elements
-    private Slider slipBall, pitchLine, rollMenu, hdefElement, vdefElement, fdPitch, fdRoll, attDisplayFlag, dhBugPointer, radioAltDigital, tSignal, groundSignal, autoPilotIndicator, sourceIndicator, approachOn, headingHold, navOn, yawDamperIndicator, altHold;
+    private Slider slipBall, pitchLine, rollIndicator, hdefElement, vdefElement, fdPitch, fdRoll, attDisplayFlag, dhBugPointer, radioAltDigital, tSignal, glideSlopeSignal, autoPilotIndicator, sourceIndicator, approachOn, headingHold, navOn, yawDamperIndicator, altHold;
 
     private Group flightDirectorGroup, attDisplayOverlay;
 
@@ -207,15 +207,15 @@ public sealed class InstrumentPanel : Form
     }
 
     /// <summary>
-    /// Runs on Load. Element lookups must come before setFdVisible, and fly must open the shared
-    /// memory before readTimer starts reading it.
+    /// Runs on Load. Element lookups must come before setFdVisible, and openMemoryMaps must open
+    /// the shared memory before readTimer starts reading it.
     /// </summary>
     private void InitializeInstrument(object sender, EventArgs e)
     {
         // Elements used to drive the animation by setting their Value and letting the instrument autoanimate to that value
         slipBall = IndicatorWidget.Instrument.GetObject("SlipBall") as Slider;
         pitchLine = IndicatorWidget.Instrument.GetObject("Pitch") as Slider;
-        rollMenu = IndicatorWidget.Instrument.GetObject("Roll") as Slider;
+        rollIndicator = IndicatorWidget.Instrument.GetObject("Roll") as Slider;
         fdPitch = IndicatorWidget.Instrument.GetObject("FDPitchG") as Slider;
         fdRoll = IndicatorWidget.Instrument.GetObject("FDRollG") as Slider;
         hdefElement = IndicatorWidget.Instrument.GetObject("HDEF") as Slider;
@@ -227,7 +227,7 @@ public sealed class InstrumentPanel : Form
         attDisplayFlag = IndicatorWidget.Instrument.GetObject("AttDisplayFlag") as Slider;
         dhBugPointer = IndicatorWidget.Instrument.GetObject("DHBugPointer") as Slider;
         radioAltDigital = IndicatorWidget.Instrument.GetObject("RadioAltDigital") as Slider;
-        groundSignal = IndicatorWidget.Instrument.GetObject(StringTable.am(1823913566)) as Slider;
+        glideSlopeSignal = IndicatorWidget.Instrument.GetObject(StringTable.am(1823913566)) as Slider;
         autoPilotIndicator = IndicatorWidget.Instrument.GetObject(StringTable.am(1823913943)) as Slider;
         sourceIndicator = IndicatorWidget.Instrument.GetObject(StringTable.am(1823913947)) as Slider;
         tSignal = IndicatorWidget.Instrument.GetObject("TSignal") as Slider;
@@ -240,7 +240,7 @@ public sealed class InstrumentPanel : Form
         setFdVisible(false);
         loadSimmingConfig();
         loadLocation();
-        fly();
+        openMemoryMaps();
         if (InstrumentSettings.lockInstrument)
         {
             // The menu strip is attached in InitializeComponent, so clearing it here removes the
@@ -248,8 +248,8 @@ public sealed class InstrumentPanel : Form
             IndicatorWidget.ContextMenuStrip = null;
             isLocked = true;
         }
-        timer1.Enabled = true;
-        // timer1 animates every 50 ms, while readTimer sets how often new targets arrive.
+        animationTimer.Enabled = true;
+        // animationTimer animates every 50 ms, while readTimer sets how often new targets arrive.
         readTimer.Interval = InstrumentSettings.valueReadInterval;
         readTimer.Enabled = true;
     }
@@ -281,14 +281,14 @@ public sealed class InstrumentPanel : Form
     /// The overlay is hidden while power is on and shown while it is off. The write and the
     /// isPowered update happen only when the visibility does not already match that state.
     /// </summary>
-    private void displayErrors(bool yes)
+    private void setPowerState(bool powered)
     {
-        // Toggle the display of the total errors
+        // Toggle the power-off overlay
         try
         {
-            if (attDisplayOverlay.Visible == yes)
+            if (attDisplayOverlay.Visible == powered)
             {
-                if (yes)
+                if (powered)
                 {
                     attDisplayOverlay.Visible = false;
                 }
@@ -296,15 +296,15 @@ public sealed class InstrumentPanel : Form
                 {
                     attDisplayOverlay.Visible = true;
                 }
-                isPowered = yes;
+                isPowered = powered;
             }
         }
         catch { }
     }
 
-    private void displayNavHdefLimit(bool high)
+    private void displayDecisionHeightAlert(bool alert)
     {
-        if (high)
+        if (alert)
         {
             attDisplayFlag.Value = 1;
         }
@@ -317,7 +317,7 @@ public sealed class InstrumentPanel : Form
     /// <summary>
     /// Every map is opened and initialized before any read() call in readTimer_Tick.
     /// </summary>
-    private void fly() {
+    private void openMemoryMaps() {
         MemoryMap.FlightData.openOrCreate();
         MemoryMap.FlightData.initialize();
         MemoryMap.AutoPilotData.openOrCreate();
@@ -338,11 +338,11 @@ public sealed class InstrumentPanel : Form
     {
         if (IniFiles.ReadInstrumentIni("Simming", "Pilot") != null)
         {
-            powerStation = IniFiles.ReadInstrumentIni("Simming", "Pilot");
+            station = IniFiles.ReadInstrumentIni("Simming", "Pilot");
         }
         else
         {
-            powerStation = "Pilot";
+            station = "Pilot";
         }
         if (IniFiles.ReadInstrumentIni("Simming", "showErrors") != null)
         {
@@ -412,7 +412,7 @@ public sealed class InstrumentPanel : Form
     /// Each element moves one precomputed increment per 50 ms tick until its count reaches 0. An
     /// element whose count is 0 is left untouched.
     /// </summary>
-    private void timer_Tick(object sender, System.EventArgs e)
+    private void animationTimer_Tick(object sender, System.EventArgs e)
     {
         // Set the display animation values
         if (pitchMsgCount > 0)
@@ -423,7 +423,7 @@ public sealed class InstrumentPanel : Form
 
         if (rollMsgCount > 0)
         {
-            rollMenu.Value = rollMenu.Value + rollIncrement;
+            rollIndicator.Value = rollIndicator.Value + rollIncrement;
             rollMsgCount--;
         }
 
@@ -447,13 +447,13 @@ public sealed class InstrumentPanel : Form
 
         if (vdefMsgCount > 0)
         {
-            vdefElement.Value = vdefElement.Value + vdefValue;
+            vdefElement.Value = vdefElement.Value + vdefIncrement;
             vdefMsgCount--;
         }
 
         if (hdefMsgCount > 0)
         {
-            hdefElement.Value = hdefElement.Value + hdefValue;
+            hdefElement.Value = hdefElement.Value + hdefIncrement;
             hdefMsgCount--;
         }
     }
@@ -473,7 +473,7 @@ public sealed class InstrumentPanel : Form
 
             // Only the exact text "Pilot" selects pilot data; any other value selects the copilot
             // fields for pitch, roll, DH, radio altitude and deviations.
-            bool pilotStation = powerStation == "Pilot";
+            bool pilotStation = station == "Pilot";
             bool customSimulator = MemoryMap.MiscData.data.Simulator == StringTable.am(1823913738);
 
             // Pitch
@@ -487,7 +487,7 @@ public sealed class InstrumentPanel : Form
                 // The ramp restarts from the slider's current value on every read, so a new target
                 // arriving mid-animation never overshoots. Example: current 0, target 5, 10 steps
                 // gives 0.5 per tick. If animationSpeed is 0 the increment is infinite or NaN, but
-                // the count is also 0, so timer_Tick never applies it.
+                // the count is also 0, so animationTimer_Tick never applies it.
                 pitchIncrement = (target - current) / pitchMsgCount;
             }
             else
@@ -500,7 +500,7 @@ public sealed class InstrumentPanel : Form
             target = pilotStation
                 ? MemoryMap.FlightData.data.RollPilot * -1
                 : MemoryMap.FlightData.data.RollCopilot * -1;
-            current = rollMenu.Value;
+            current = rollIndicator.Value;
             if (target != current)
             {
                 rollMsgCount = animationSpeed;
@@ -577,7 +577,7 @@ public sealed class InstrumentPanel : Form
             if (radioAltDigital.Value != radioAlt)
             {
                 radioAltDigital.Value = radioAlt;
-                displayNavHdefLimit(radioAltDigital.Value < dhBugPointer.Value && radioAltDigital.Value > 1);
+                displayDecisionHeightAlert(radioAltDigital.Value < dhBugPointer.Value && radioAltDigital.Value > 1);
             }
 
             // Horizontal deviation
@@ -589,12 +589,12 @@ public sealed class InstrumentPanel : Form
             if (target != current)
             {
                 hdefMsgCount = animationSpeed;
-                hdefValue = (target - current) / hdefMsgCount;
+                hdefIncrement = (target - current) / hdefMsgCount;
             }
             else
             {
                 hdefMsgCount = 0;
-                hdefValue = 0;
+                hdefIncrement = 0;
             }
 
             // Vertical deviation
@@ -605,12 +605,12 @@ public sealed class InstrumentPanel : Form
             if (target != current)
             {
                 vdefMsgCount = animationSpeed;
-                vdefValue = (target - current) / vdefMsgCount;
+                vdefIncrement = (target - current) / vdefMsgCount;
             }
             else
             {
                 vdefMsgCount = 0;
-                vdefValue = 0;
+                vdefIncrement = 0;
             }
 
             // To/from signal
@@ -630,20 +630,20 @@ public sealed class InstrumentPanel : Form
                 {
                     // For the custom simulator the glide slope value is inverted: 0 shows the
                     // signal and any other value hides it.
-                    groundSignal.Value = MemoryMap.HSIData.data.GSPilot == 0 ? 1 : 0;
+                    glideSlopeSignal.Value = MemoryMap.HSIData.data.GSPilot == 0 ? 1 : 0;
                 }
                 else
                 {
-                    groundSignal.Value = MemoryMap.HSIData.data.GSPilot;
+                    glideSlopeSignal.Value = MemoryMap.HSIData.data.GSPilot;
                 }
             }
             else if (customSimulator)
             {
-                groundSignal.Value = MemoryMap.HSIData.data.GSCopilot == 0 ? 1 : 0;
+                glideSlopeSignal.Value = MemoryMap.HSIData.data.GSCopilot == 0 ? 1 : 0;
             }
             else
             {
-                groundSignal.Value = MemoryMap.HSIData.data.GSCopilot;
+                glideSlopeSignal.Value = MemoryMap.HSIData.data.GSCopilot;
             }
 
             // Flight director visibility
@@ -678,7 +678,7 @@ public sealed class InstrumentPanel : Form
                 // When neither branch matches, the source indicator keeps its last value.
                 sourceIndicator.Value = MemoryMap.HSIData.data.SRCPilot;
             }
-            else if (powerStation == StringTable.am(1823912965))
+            else if (station == StringTable.am(1823912965))
             {
                 sourceIndicator.Value = MemoryMap.HSIData.data.SRCCopilot;
             }
@@ -689,7 +689,7 @@ public sealed class InstrumentPanel : Form
             altHold.Value = MemoryMap.AutoPilotData.data.AltitudeHold;
             headingHold.Value = MemoryMap.AutoPilotData.data.HeadingHold;
 
-            displayErrors(PowerUtils.IsSwitchedOn(powerSwitch1, powerSwitch2));
+            setPowerState(PowerUtils.IsSwitchedOn(powerSwitch1, powerSwitch2));
         }
         catch { }
     }
@@ -698,7 +698,7 @@ public sealed class InstrumentPanel : Form
     /// setFdVisible is otherwise only called when the FD state changes, so it is called again here
     /// to apply a showErrors value just reloaded from the dialog.
     /// </summary>
-    private void slipTestToolStripMenuItem1_Click(object sender, System.EventArgs e)
+    private void settingsToolStripMenuItem_Click(object sender, System.EventArgs e)
     {
         // Allow user to choose between pilot and copilot
         SettingsDialog m = new SettingsDialog();
@@ -786,7 +786,7 @@ public sealed class InstrumentPanel : Form
     {
         this.components = new System.ComponentModel.Container();
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(InstrumentPanel));
-        this.timer1 = new Timer(this.components);
+        this.animationTimer = new Timer(this.components);
         this.IndicatorWidget = new IndicatorWidget();
         this.instrumentContextMenu = new ContextMenuStrip(this.components);
         this.settingsToolStripMenuItem = new ToolStripMenuItem();
@@ -799,10 +799,10 @@ public sealed class InstrumentPanel : Form
         this.instrumentContextMenu.SuspendLayout();
         this.SuspendLayout();
         // 
-        // timer1
+        // animationTimer
         // 
-        this.timer1.Interval = 50;
-        this.timer1.Tick += new System.EventHandler(this.timer_Tick);
+        this.animationTimer.Interval = 50;
+        this.animationTimer.Tick += new System.EventHandler(this.animationTimer_Tick);
         // 
         // IndicatorWidget
         // 
@@ -841,7 +841,7 @@ public sealed class InstrumentPanel : Form
         this.settingsToolStripMenuItem.Size = new Size(181, 22);
         this.settingsToolStripMenuItem.Text = StringTable.am(1823912156);
         this.settingsToolStripMenuItem.ToolTipText = StringTable.am(1823911986);
-        this.settingsToolStripMenuItem.Click += new System.EventHandler(this.slipTestToolStripMenuItem1_Click);
+        this.settingsToolStripMenuItem.Click += new System.EventHandler(this.settingsToolStripMenuItem_Click);
         // 
         // toggleLock
         // 
