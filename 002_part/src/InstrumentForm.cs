@@ -1115,9 +1115,9 @@ public sealed class InstrumentForm : Form
       // lockToolStripMenuItem
       // 
       this.lockToolStripMenuItem.CheckOnClick = true;
-      this.lockToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("lockToolStripMenuItem.Image")));
+      this.lockToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("zoomInToolStripMenuItem.Image")));
       this.lockToolStripMenuItem.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-      this.lockToolStripMenuItem.Name = "lockToolStripMenuItem";
+      this.lockToolStripMenuItem.Name = "zoomInToolStripMenuItem";
       this.lockToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
       this.lockToolStripMenuItem.Text = "Lock";
       this.lockToolStripMenuItem.ToolTipText = "Lock position and size";
@@ -1152,8 +1152,8 @@ public sealed class InstrumentForm : Form
       // 
       // exitToolStripMenuItem
       // 
-      this.exitToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("exitToolStripMenuItem.Image")));
-      this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
+      this.exitToolStripMenuItem.Image = ((System.Drawing.Image)(resources.GetObject("EXItoolStripMenuItem1.Image")));
+      this.exitToolStripMenuItem.Name = "EXItoolStripMenuItem1";
       this.exitToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
       this.exitToolStripMenuItem.Text = "Exit";
       this.exitToolStripMenuItem.ToolTipText = "Close the instrument";
